@@ -1,0 +1,22 @@
+using DG.Tweening;
+using UnityEngine;
+using IdleXModel;
+using UnityEngine.Networking;
+
+namespace IdleXGameData
+{
+    /// <summary>
+    /// IdleX服务器数据助手
+    /// </summary>
+    public class IdleXSwitchDataHelper
+    {
+        
+
+        /// <summary>
+        /// Empty; calling it does nothing.
+        /// </summary>
+        public void Init()
+        {
+        }
+    }
+}
