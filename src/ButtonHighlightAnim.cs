@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using DG.Tweening.Plugins.Core;
 
 //按钮高亮的光动画
 public class ButtonHighlightAnim : MonoBehaviour

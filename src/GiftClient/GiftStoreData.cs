@@ -79,6 +79,12 @@ namespace GiftClient
         Delivery_Packs,                 //每日发放包
         Test_Pack,                      //测试包
         Daily_Deal_24h_Special_Packs,   //每日优惠特别活动包
+        Diamonds,
+        DailyDelivery,
+        Offers,
+        Boosts,
+        InstantCash,
+        FirstPurchase50xBonus,
     }
 
     /// <summary>
@@ -94,6 +100,11 @@ namespace GiftClient
         Idle_Booster,
         Bank_Capacity,
         Instant_Cash,
+        Boost,
+        DeliveryDiamond,
+        Diamonds,
+        DoubleIdleCash,
+        DoubleCash,
     }
 
     /// <summary>

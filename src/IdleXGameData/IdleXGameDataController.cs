@@ -3,7 +3,6 @@ using GameUtil;
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using IdleXData;
 using IdleXRoot;
 using IdleXController;
 

@@ -1,7 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
 using IdleXModel;
-using UnityEngine.Networking;
 
 namespace IdleXGameData
 {

@@ -100,7 +100,7 @@ namespace IdleXRoot
         {
             IdleXXiBehaviorTrackHelper.Instance.TrackUseBoost((int)type, usetime);
             IdleXUserDataController.Instance.AddUsingPropRemainTime(type, usetime);
-            IdleXUserDataController.Instance.ChangeNotUsedPropCount(false, type, usetime);
+            IdleXUserDataController.Instance.ChangeNotUsedPropCount(false, type, usetime, 1);
             if (mAllCountDownUtilDic.ContainsKey(type))
             {
                 AddCountDownTime(type, usetime);

@@ -1,3 +1,4 @@
+using IdleXGameData;
 using IdleXModel;
 using IdleXRoot;
 using TMPro;

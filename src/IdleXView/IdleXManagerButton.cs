@@ -1,3 +1,4 @@
+using IdleXGameData;
 using IdleXModel;
 using Spine.Unity;
 using UnityEngine;

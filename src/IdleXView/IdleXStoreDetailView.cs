@@ -1,7 +1,6 @@
 using System;
 using GameUtil;
 using IdleXModel;
-using DoozyUI.Extension;
 
 using IdleXRoot;
 using UnityEngine;

@@ -8,7 +8,6 @@ using DG.Tweening;
 using IdleXRoot;
 using GiftClient;
 using IdleXGameData;
-using DoozyUI.Extension;
 
 namespace IdleXView
 {

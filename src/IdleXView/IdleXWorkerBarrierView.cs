@@ -102,7 +102,7 @@ namespace IdleXView
                 if (curRegionData.Cost > Singleton<IdleXUserDataController>.Instance.GetUserCommonData()
                                                                            .GetCurrentCash())
                 {
-                    IdleXMessageBoxManager.ShowLabelTips("No enough cash");
+                    IdleXMessageBoxManager.ShowLabelTips("No enough cash", transform);
                 }
                 else
                 {

@@ -1,0 +1,10 @@
+namespace IdleXView
+{
+    /// <summary>
+    /// Particle effects of the bought-or-used popup.
+    /// </summary>
+    public enum TypeOfParticle
+    {
+        Prop
+    }
+}

@@ -1,0 +1,88 @@
+// Stand-in for UnityEngine.Component (Unity is not here).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>Anything attached to a GameObject.</summary>
+    public class Component : Object
+    {
+        internal GameObject mGameObject;
+
+        /// <summary>The object this component is attached to.</summary>
+        public GameObject gameObject
+        {
+            get { return mGameObject; }
+        }
+
+        /// <summary>The Transform (always a RectTransform here) of the object.</summary>
+        public Transform transform
+        {
+            get { return mGameObject != null ? mGameObject.transform : null; }
+        }
+
+        internal override string GetName()
+        {
+            return mGameObject != null ? mGameObject.name : base.GetName();
+        }
+
+        internal override void SetName(string value)
+        {
+            if (mGameObject != null)
+            {
+                mGameObject.name = value;
+            }
+            else
+            {
+                base.SetName(value);
+            }
+        }
+
+        /// <summary>A component of type T on the same object, or null.</summary>
+        public T GetComponent<T>()
+        {
+            return mGameObject.GetComponent<T>();
+        }
+
+        /// <summary>A component of that type on the same object, or null.</summary>
+        public Component GetComponent(Type type)
+        {
+            return mGameObject.GetComponent(type);
+        }
+
+        /// <summary>All components of type T on the same object.</summary>
+        public T[] GetComponents<T>()
+        {
+            return mGameObject.GetComponents<T>();
+        }
+
+        /// <summary>Depth-first search of this object and its active children.</summary>
+        public T GetComponentInChildren<T>()
+        {
+            return mGameObject.GetComponentInChildren<T>();
+        }
+
+        /// <summary>Depth-first search of this object and its children.</summary>
+        public T GetComponentInChildren<T>(bool includeInactive)
+        {
+            return mGameObject.GetComponentInChildren<T>(includeInactive);
+        }
+
+        /// <summary>All components of type T on this object and its active children.</summary>
+        public T[] GetComponentsInChildren<T>()
+        {
+            return mGameObject.GetComponentsInChildren<T>();
+        }
+
+        /// <summary>All components of type T on this object and its children.</summary>
+        public T[] GetComponentsInChildren<T>(bool includeInactive)
+        {
+            return mGameObject.GetComponentsInChildren<T>(includeInactive);
+        }
+
+        /// <summary>This object or the nearest parent carrying a T, or null.</summary>
+        public T GetComponentInParent<T>()
+        {
+            return mGameObject.GetComponentInParent<T>();
+        }
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for UnityEngine.NetworkReachability (Unity is not here).
+namespace UnityEngine
+{
+    /// <summary>Kinds of network reachability.</summary>
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+}

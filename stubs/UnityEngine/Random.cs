@@ -1,0 +1,46 @@
+// Stand-in for UnityEngine.Random (Unity is not here).
+using System;
+
+namespace UnityEngine
+{
+    /// <summary>The engine's random numbers (seedable with InitState).</summary>
+    public static class Random
+    {
+        private static System.Random sRandom = new System.Random();
+
+        /// <summary>Seeds the generator.</summary>
+        public static void InitState(int seed)
+        {
+            sRandom = new System.Random(seed);
+        }
+
+        /// <summary>An int in [min, max) (min when max &lt;= min).</summary>
+        public static int Range(int min, int max)
+        {
+            return max <= min ? min : sRandom.Next(min, max);
+        }
+
+        /// <summary>A float in [min, max].</summary>
+        public static float Range(float min, float max)
+        {
+            return min + (float)sRandom.NextDouble() * (max - min);
+        }
+
+        /// <summary>A float in [0, 1].</summary>
+        public static float value
+        {
+            get { return (float)sRandom.NextDouble(); }
+        }
+
+        /// <summary>A random point inside the unit circle.</summary>
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double angle = sRandom.NextDouble() * Math.PI * 2;
+                double radius = Math.Sqrt(sRandom.NextDouble());
+                return new Vector2((float)(Math.Cos(angle) * radius), (float)(Math.Sin(angle) * radius));
+            }
+        }
+    }
+}
