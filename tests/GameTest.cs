@@ -6,6 +6,8 @@ using EazyTools.SoundManager;
 using GameUtil;
 using IdleXView;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using Xunit;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -34,6 +36,34 @@ namespace IdleX.Tests
             ((Queue<Action>)queue.GetValue(null)).Clear();
             Directory.CreateDirectory(SaveDir);
             Application.persistentDataPath = SaveDir;
+        }
+
+        /// <summary>The host's start: the launch view, then the loop until the main view is up.</summary>
+        protected static void StartGame()
+        {
+            UnityEngine.Object.Instantiate(Resources.Load<GameObject>("IdleXLaunch"));
+            EngineLoop.Run(5);
+        }
+
+        /// <summary>A tap on the screen, then one frame.</summary>
+        protected static void Tap(string path)
+        {
+            Assert.True(TextScreen.Tap(path), "nothing to tap at " + path + "\n" + TextScreen.Dump());
+            EngineLoop.Step();
+        }
+
+        /// <summary>The text of the active object at that path, as the screen shows it.</summary>
+        protected static string TextAt(string path)
+        {
+            foreach (string line in TextScreen.Dump().Split('\n'))
+            {
+                int quote = line.IndexOf(" \"");
+                if (quote > 0 && line.Substring(0, quote).EndsWith(path))
+                {
+                    return line.Substring(quote + 2).TrimEnd('"');
+                }
+            }
+            return null;
         }
 
         public void Dispose()
