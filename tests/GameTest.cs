@@ -4,6 +4,8 @@ using System.IO;
 using System.Reflection;
 using EazyTools.SoundManager;
 using GameUtil;
+using GiftUnityIAP;
+using GiftVideoAds;
 using IdleXView;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -32,6 +34,8 @@ namespace IdleX.Tests
             SingletonRegistry.ResetAll();
             Messenger.Cleanup();
             SoundManager.Reset();
+            GiftIAPManager.TestPays = false;
+            GiftVideoAdsHelper.TestNoVideoReady = false;
             var queue = typeof(IdleXActionQueue).GetField("mActionQueue", BindingFlags.NonPublic | BindingFlags.Static);
             ((Queue<Action>)queue.GetValue(null)).Clear();
             Directory.CreateDirectory(SaveDir);
