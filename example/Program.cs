@@ -36,6 +36,10 @@ namespace IdleXExample
                         }
                         EngineLoop.Step();
                         break;
+                    case "back":
+                        Input.PressKey(KeyCode.Escape);
+                        EngineLoop.Step();
+                        break;
                     case "pause":
                         EngineLoop.Pause();
                         break;
@@ -48,7 +52,7 @@ namespace IdleXExample
                     case "":
                         break;
                     default:
-                        Console.WriteLine("commands: wait SECONDS, screen, tap PATH, pause, resume, quit");
+                        Console.WriteLine("commands: wait SECONDS, screen, tap PATH, back, pause, resume, quit");
                         break;
                 }
             }
