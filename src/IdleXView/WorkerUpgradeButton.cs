@@ -8,11 +8,12 @@ namespace IdleXView
         public int CurrentLayer = 1;
 
         /// <summary>
-        /// Set in Awake, which runs before Start on this object.
+        /// Set in Awake, which runs before Start on this object. Not gated by the guide: floor 1
+        /// reaches Lv10 through this button.
         /// </summary>
         private void Awake()
         {
-            mManagerType = IdleXModel.ManagerType.Worker;
+            mManagerType = IdleXModel.ManagerType.None;
         }
 
         protected override void Init()
