@@ -66,7 +66,7 @@ namespace IdleXModel
         /// </summary>
         public void StartBoost(MonoBehaviour mono)
         {
-            if (mBoostCoroutine == null)
+            if (mBoostCoroutine == null && BoostTime > 0)
             {
                 mScript = mono;
                 mBoostCoroutine = mScript.StartCoroutine(BoostOn());

@@ -46,7 +46,7 @@ namespace IdleXView
                     useSuccessView.SetTitle(delivery.Value.DeliveryName);
                     useSuccessView.SetDescriptionText($"Get {delivery.Value.RewardEachDay} Super Cash");
                     // The currency is credited when the popup opens, not when it is claimed.
-                    IdleXUserDataController.Instance.ChangeCash(true, delivery.Value.RewardEachDay);
+                    IdleXUserDataController.Instance.ChangeSuperCash(true, delivery.Value.RewardEachDay);
                     useSuccessView.OnCloseView = ()=>showNext = true;
                     
                     // This waits until the popup closes, so only one reward popup is open at a

@@ -82,6 +82,7 @@ namespace IdleXView
             {
                 HQSound.PlayMusic("IdleXBGMusic", 0.8f, true);
             }
+            Singleton<IdleXUserDataController>.Instance.ChangeSoundState(Singleton<IdleXUserDataController>.Instance.GetUserCommonData().IsSoundOn);
         }
 
         public void ShowLoadingView()

@@ -12,7 +12,7 @@ namespace IdleXView
 {
     /// <summary>
     /// One row of the manager overview: avatar, level, the income share of the linked business
-    /// (customer rows only) and the manager's skill button with its duration or cooldown countdown.
+    /// (business rows only) and the manager's skill button with its duration or cooldown countdown.
     /// </summary>
     public class IdleXManagerOverviewItem : MonoBehaviour
     {
@@ -79,20 +79,20 @@ namespace IdleXView
             {
                 mCurrentManagerData.OnSkillCoroutineAction -= OnSkillCoroutineAction;
             }
-            // Only customer rows subscribe RefreshTotalCreate, so only they unsubscribe it here.
-            if (mManagerType == ManagerType.Customer && mCurrentManagerData!=null)
+            // Only business rows subscribe RefreshTotalCreate, so only they unsubscribe it here.
+            if (mManagerType == ManagerType.Worker && mCurrentManagerData!=null)
             {
                 mCurrentManagerData.OnSkillEffectChange -= RefreshTotalCreate;
             }
         }
 
         /// <summary>
-        /// The customer row reads the worker data at WorkerLayer - 1 and needs WorkerTotal already
+        /// A business row reads the worker data at WorkerLayer - 1 and needs WorkerTotal already
         /// set, because RefreshTotalCreate divides by it.
         /// </summary>
         void InitTotalCreate()
         {
-            if (mManagerType == ManagerType.Customer)
+            if (mManagerType == ManagerType.Worker)
             {
                 if(mCurrentManagerData!=null)
                 {

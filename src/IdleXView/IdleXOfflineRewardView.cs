@@ -59,6 +59,7 @@ namespace IdleXView
 
                     Singleton<IdleXUserDataController>.Instance.ChangeCash(true, mIncomeCash * 2);
                     Singleton<IdleXOfflineTimeController>.Instance.InitOfflineTimes();
+                    OnCloseView?.Invoke();
                     IdleXWindowManager.CloseView("OtherPopupview/IdleXOfflineRewardView");
 
                     var mainView = IdleXWindowManager.GetView("MainView/IdleXMainView").transform;

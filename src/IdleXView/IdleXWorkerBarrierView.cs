@@ -185,7 +185,7 @@ namespace IdleXView
                         Singleton<IdleXXiBehaviorTrackHelper>.Instance.TrackNewProductFinish(MonoSingleton<IdleXGameDataController>.Instance.GetGameData().RegionDataList[CurBarrierIndex].BuildTime - (int)m_CountDown.GetRemainTime() - Singleton<IdleXUserDataController>.Instance.GetUserData().WorkerDataModle.UnlockWatchedADNum * MonoSingleton<IdleXGameDataController>.Instance.GetGameData().RegionDataList[CurBarrierIndex].ReducePerVideo, mUnlockDiamondNum, Singleton<IdleXUserDataController>.Instance.GetUserData().WorkerDataModle.UnlockWatchedADNum);
                         Singleton<IdleXUserDataController>.Instance
                                                           .ChangeSuperCash(false, mUnlockDiamondNum);
-                        ShowUnlocked();
+                        OnCountDownFinish();
                         unlockConfirmView.ExitView();
                     };
                 }
