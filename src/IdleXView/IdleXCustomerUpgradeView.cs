@@ -405,7 +405,7 @@ namespace IdleXView
                         break;
                     }
                     realLevel++;
-                    mRealCost += Cost(mCurrentCustomerLevel + i);
+                    mRealCost += Cost(mCurrentCustomerLevel + realLevel);
                 }
                 // This overwrites the requested count with the reachable one, so the label,
                 // tracking and upgrade all use the clipped value.

@@ -360,7 +360,7 @@ namespace IdleXView
                         break;
                     }
                     upgradeLevelNum++;
-                    mRealCost += Cost(mCurrentElevatorLevel + i);
+                    mRealCost += Cost(mCurrentElevatorLevel + upgradeLevelNum);
                 }
                 mUpgradeLevelNum = upgradeLevelNum;
             }

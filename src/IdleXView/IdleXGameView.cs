@@ -45,6 +45,7 @@ namespace IdleXView
             Singleton<IdleXUserDataController>.Instance.OnWorkerUnlocked -= OnWorkerUnlocked;
             // Also removed here because the view can be destroyed before the prestige unlock ever
             // fires.
+            Singleton<IdleXUserDataController>.Instance.OnCashChanged -= OnCashChanged;
             GameUtil.Messenger.RemoveListener("IDLEX_GUIDE_KEY_UNLOCK_PRESTIGE",CreatePretigeWidget);
         }
 
