@@ -78,11 +78,5 @@ namespace UnityEngine
         {
             return mGameObject.GetComponentsInChildren<T>(includeInactive);
         }
-
-        /// <summary>This object or the nearest parent carrying a T, or null.</summary>
-        public T GetComponentInParent<T>()
-        {
-            return mGameObject.GetComponentInParent<T>();
-        }
     }
 }

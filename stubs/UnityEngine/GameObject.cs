@@ -223,19 +223,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        /// <summary>This object or the nearest parent carrying a T, or null.</summary>
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = mTransform; t != null; t = t.mParent)
-            {
-                T c = t.mGameObject.GetComponent<T>();
-                if (c != null)
-                {
-                    return c;
-                }
-            }
-            return default(T);
-        }
     }
 }

@@ -3,16 +3,10 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>The engine's random numbers (seedable with InitState).</summary>
+    /// <summary>The engine's random numbers.</summary>
     public static class Random
     {
         private static System.Random sRandom = new System.Random();
-
-        /// <summary>Seeds the generator.</summary>
-        public static void InitState(int seed)
-        {
-            sRandom = new System.Random(seed);
-        }
 
         /// <summary>An int in [min, max) (min when max &lt;= min).</summary>
         public static int Range(int min, int max)
