@@ -55,6 +55,11 @@ namespace IdleXExample
                         Console.WriteLine("commands: wait SECONDS, screen, tap PATH, back, pause, resume, quit");
                         break;
                 }
+                if (Application.QuitRequested)
+                {
+                    EngineLoop.Quit();
+                    return;
+                }
             }
             EngineLoop.Quit();
         }
