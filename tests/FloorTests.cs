@@ -115,7 +115,8 @@ namespace IdleX.Tests
 
         /// <summary>
         /// From the HUD button: x1 off without cash, then tapped; x10 held for 0.3 s (one upgrade
-        /// after 0.2 s, one on release); Max with little cash; x50 to the top, Max, and off.
+        /// after 0.2 s, one on release); Max with little cash; x10 past level 50, then x50 to the top
+        /// from the view opened again; Max, and off.
         /// </summary>
         private static void UpgradeToTheTop(string hud, string view, int level, int diamonds)
         {
@@ -137,7 +138,15 @@ namespace IdleX.Tests
             PayShown(view);
             Assert.Equal("Lv." + (level + 21 + levels), TextAt(hud + "/m_TxtUpgrade"));
             Assert.False(On(view + "UpgradeBtn"));
-            User.ChangeCash(true, 1e8);
+            User.ChangeCash(true, 1e12);
+            Tap(view + "Up10");
+            while (int.Parse(TextAt(hud + "/m_TxtUpgrade").Substring(3)) < 50)
+            {
+                PayShown(view);
+            }
+            // Opened again past the last boost level but one, x50 still goes to the top.
+            Tap(view + "BackBtn");
+            Tap(hud + "/m_BtnUpgrade");
             Tap(view + "Up50");
             PayShown(view);
             Assert.Equal("Lv.60", TextAt(hud + "/m_TxtUpgrade"));
@@ -150,19 +159,19 @@ namespace IdleX.Tests
         [Fact]
         public void AFloorUpgradesByOneTenFiftyAndMaxByTapAndHoldForThePriceShown()
         {
-            UpgradeToTheTop(Floor(1) + "UpgradeButton", "IdleXWorkerUpgradeView/", 10, 4);
+            UpgradeToTheTop(Floor(1) + "UpgradeButton", "IdleXWorkerUpgradeView/", 10, 6);
         }
 
         [Fact]
         public void TheElevatorUpgradesForThePriceShownAndPaysDiamondsAtTheMarkedLevels()
         {
-            UpgradeToTheTop("ElevatorUpgradeButton", "IdleXElevatorUpgradeView/", 1, 30);
+            UpgradeToTheTop("ElevatorUpgradeButton", "IdleXElevatorUpgradeView/", 1, 45);
         }
 
         [Fact]
         public void TheMarketUpgradesForThePriceShownAndLetsMoreCustomersIn()
         {
-            UpgradeToTheTop("CustomerUpgradeButton", "IdleXCustomerUpgradeView/", 1, 30);
+            UpgradeToTheTop("CustomerUpgradeButton", "IdleXCustomerUpgradeView/", 1, 45);
             int customers = User.GetUserData().CustomerDataModel.CustomerData.CustomersNum;
             Assert.True(customers > 3);
             Assert.Equal(customers, EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<IdleXCustomer>()).Count());
@@ -178,8 +187,8 @@ namespace IdleX.Tests
             EngineLoop.Run(3);
             User.WorkerUpgrade(1, 9);
 
-            Assert.Equal("200", TextAt(Floor(2) + Buy + "/UnlockWithCashNumText"));
-            User.ChangeCash(true, 199);
+            Assert.Equal("100", TextAt(Floor(2) + Buy + "/UnlockWithCashNumText"));
+            User.ChangeCash(true, 99);
             Assert.False(On(Floor(2) + Buy));
             User.ChangeCash(true, 1);
             Tap(Floor(2) + Buy);
@@ -231,7 +240,7 @@ namespace IdleX.Tests
         public void TheBarrierWaitShortensByVideoGoesOnAcrossARestartLessTheTimeAwayAndOpens()
         {
             OwnFloors(5);
-            User.ChangeCash(true, 1.6e7);
+            User.ChangeCash(true, 5e5);
             Tap(Barrier + "Lock/ReadyUnlockBtn");
             Assert.Equal(0, Cash);
             Assert.Equal("20m", TextAt(Barrier + "Unlocking/TimeCountDownText"));

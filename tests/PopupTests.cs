@@ -70,12 +70,12 @@ namespace IdleX.Tests
         public void PrestigeFromTheWidgetRestartsTheMarketWithTheNextFactor()
         {
             StartGame();
-            Data.ChangeCash(true, 1.2e7);
+            Data.ChangeCash(true, 1.2e6);
             UnlockFloors(5);
             double cash = PlayerCash;
 
             Tap(PrestigeWidget);
-            Assert.Equal("10M", TextAt("IdleXPrestigeView/m_PriceText"));
+            Assert.Equal("1M", TextAt("IdleXPrestigeView/m_PriceText"));
             Assert.Equal("2x", TextAt("IdleXPrestigeView/m_NextIncomeText"));
             Tap("IdleXPrestigeView/m_PrestigeBtn");
             EngineLoop.Run(1);
@@ -83,7 +83,7 @@ namespace IdleX.Tests
             Assert.Equal(1, Common.GetCurrentBaseData().PrestigeLevel);
             Assert.Equal(2, Common.GetCurrentBaseData().Factor);
             Assert.Equal(50, Common.SuperCash);
-            Assert.Equal(cash - 1e7, PlayerCash);
+            Assert.Equal(cash - 1e6, PlayerCash);
             Assert.Empty(Data.GetUserData().WorkerDataModle.WorkerDataList);
             Assert.NotNull(TextAt(Floor(0) + "LockView/UnlockBtns/UnlockWithCashBtn/UnlockWithCashNumText"));
             Assert.Equal("Market Prestige Successful!", TextAt(Reward + "m_TitleText"));
@@ -98,11 +98,11 @@ namespace IdleX.Tests
         public void PrestigeWaitsForTheCashAndRefusesWithoutItOrPastTheLastLevel()
         {
             StartGame();
-            Data.ChangeCash(true, 2e6);
+            Data.ChangeCash(true, 2e5);
             UnlockFloors(5);
             Assert.Null(TextAt(PrestigeWidget.Replace("ClickBtn", "m_Text")));
 
-            Data.ChangeCash(true, 1e7);
+            Data.ChangeCash(true, 1e6);
             Tap(PrestigeWidget);
             Data.ChangeCash(false, 1e6);
             Assert.Contains("IdleXPrestigeView/m_PrestigeBtn [button, not interactable]", TextScreen.Dump());
