@@ -30,13 +30,13 @@ namespace DG.Tweening
         }
 
         /// <summary>Tweens the local position.</summary>
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration)
         {
             return new ValueTweener<Vector3>(() => target.localPosition, v => target.localPosition = v, endValue, duration, Lerp.Vector3, target);
         }
 
         /// <summary>Tweens the local position's x.</summary>
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(() => target.localPosition.x, x =>
             {
@@ -47,7 +47,7 @@ namespace DG.Tweening
         }
 
         /// <summary>Tweens the local position's y.</summary>
-        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration)
         {
             return new ValueTweener<float>(() => target.localPosition.y, y =>
             {

@@ -49,11 +49,6 @@ public static class ES3
         return defaultValue;
     }
 
-    public static bool KeyExists(string key, ES3Settings settings = null)
-    {
-        return GetCache(settings ?? new ES3Settings()).ContainsKey(key);
-    }
-
     public static void DeleteKey(string key, ES3Settings settings = null)
     {
         settings = settings ?? new ES3Settings();

@@ -28,12 +28,5 @@ namespace Spine
         {
             mTracks.Remove(trackIndex);
         }
-
-        /// <summary>The entry on a track, or null.</summary>
-        public TrackEntry GetCurrent(int trackIndex)
-        {
-            TrackEntry entry;
-            return mTracks.TryGetValue(trackIndex, out entry) ? entry : null;
-        }
     }
 }

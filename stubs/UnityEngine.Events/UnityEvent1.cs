@@ -13,12 +13,6 @@ namespace UnityEngine.Events
             AddDelegate(call);
         }
 
-        /// <summary>Removes a runtime listener.</summary>
-        public void RemoveListener(UnityAction<T0> call)
-        {
-            RemoveDelegate(call);
-        }
-
         /// <summary>Calls every listener in the order they were added.</summary>
         public void Invoke(T0 arg0)
         {

@@ -23,28 +23,6 @@ namespace UnityEngine.UI
         /// <summary>Invoked with the new value when isOn changes.</summary>
         [NonSerialized] public ToggleEvent onValueChanged = new ToggleEvent();
 
-        /// <summary>The group this toggle belongs to, if any.</summary>
-        public ToggleGroup group
-        {
-            get { return m_Group; }
-            set
-            {
-                if (m_Group != null)
-                {
-                    m_Group.UnregisterToggle(this);
-                }
-                m_Group = value;
-                if (m_Group != null)
-                {
-                    m_Group.RegisterToggle(this);
-                    if (m_IsOn && IsActive())
-                    {
-                        m_Group.NotifyToggleOn(this);
-                    }
-                }
-            }
-        }
-
         /// <summary>Whether the toggle is on. Setting a new value invokes onValueChanged.</summary>
         public bool isOn
         {

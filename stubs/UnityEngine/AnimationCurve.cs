@@ -14,15 +14,6 @@ namespace UnityEngine
         {
         }
 
-        /// <summary>With keys (ordered by time).</summary>
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            m_Keys = keys ?? new Keyframe[0];
-        }
-
-        /// <summary>The keys.</summary>
-        public Keyframe[] keys { get { return m_Keys; } set { m_Keys = value ?? new Keyframe[0]; } }
-
         /// <summary>The value at time t (0 with no keys, clamped at the ends).</summary>
         public float Evaluate(float time)
         {
@@ -54,13 +45,6 @@ namespace UnityEngine
     {
         [SerializeField] private float m_Time;
         [SerializeField] private float m_Value;
-
-        /// <summary>From time and value.</summary>
-        public Keyframe(float time, float value)
-        {
-            m_Time = time;
-            m_Value = value;
-        }
 
         /// <summary>The key's time.</summary>
         public float time { get { return m_Time; } set { m_Time = value; } }

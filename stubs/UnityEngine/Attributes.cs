@@ -41,12 +41,5 @@ namespace UnityEngine
         {
             m_Type0 = requiredComponent;
         }
-
-        /// <summary>Two required types.</summary>
-        public RequireComponent(Type requiredComponent, Type requiredComponent2)
-        {
-            m_Type0 = requiredComponent;
-            m_Type1 = requiredComponent2;
-        }
     }
 }

@@ -12,11 +12,5 @@ namespace UnityEngine
             get { return mEnabled; }
             set { mEnabled = value; }
         }
-
-        /// <summary>Enabled and on an active object.</summary>
-        public bool isActiveAndEnabled
-        {
-            get { return mEnabled && mGameObject != null && mGameObject.activeInHierarchy; }
-        }
     }
 }

@@ -21,34 +21,10 @@ namespace UnityEngine
             this.a = a;
         }
 
-        /// <summary>From RGB, alpha 1.</summary>
-        public Color(float r, float g, float b) : this(r, g, b, 1f)
-        {
-        }
-
         /// <summary>(1, 1, 1, 1).</summary>
         public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
         /// <summary>(0.5, 0.5, 0.5, 1).</summary>
         public static Color gray { get { return new Color(0.5f, 0.5f, 0.5f, 1f); } }
-        /// <summary>(0, 0, 0, 1).</summary>
-        public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-        /// <summary>(0, 0, 0, 0).</summary>
-        public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
-
-        /// <summary>Interpolation clamped to [0, 1].</summary>
-        public static Color Lerp(Color a, Color b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        /// <summary>Interpolation without clamping.</summary>
-        public static Color LerpUnclamped(Color a, Color b, float t)
-        {
-            return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
-        }
-
-        public static bool operator ==(Color x, Color y) { return x.Equals(y); }
-        public static bool operator !=(Color x, Color y) { return !x.Equals(y); }
 
         /// <summary>Exact equality.</summary>
         public bool Equals(Color o) { return r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a); }

@@ -1,6 +1,4 @@
 // Stand-in for UnityEngine.Component (Unity is not here).
-using System;
-
 namespace UnityEngine
 {
     /// <summary>Anything attached to a GameObject.</summary>
@@ -43,40 +41,10 @@ namespace UnityEngine
             return mGameObject.GetComponent<T>();
         }
 
-        /// <summary>A component of that type on the same object, or null.</summary>
-        public Component GetComponent(Type type)
-        {
-            return mGameObject.GetComponent(type);
-        }
-
-        /// <summary>All components of type T on the same object.</summary>
-        public T[] GetComponents<T>()
-        {
-            return mGameObject.GetComponents<T>();
-        }
-
         /// <summary>Depth-first search of this object and its active children.</summary>
         public T GetComponentInChildren<T>()
         {
             return mGameObject.GetComponentInChildren<T>();
-        }
-
-        /// <summary>Depth-first search of this object and its children.</summary>
-        public T GetComponentInChildren<T>(bool includeInactive)
-        {
-            return mGameObject.GetComponentInChildren<T>(includeInactive);
-        }
-
-        /// <summary>All components of type T on this object and its active children.</summary>
-        public T[] GetComponentsInChildren<T>()
-        {
-            return mGameObject.GetComponentsInChildren<T>();
-        }
-
-        /// <summary>All components of type T on this object and its children.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return mGameObject.GetComponentsInChildren<T>(includeInactive);
         }
     }
 }

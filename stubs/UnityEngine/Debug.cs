@@ -12,12 +12,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
 
-        /// <summary>A warning line on standard output.</summary>
-        public static void LogWarning(object message)
-        {
-            Console.WriteLine("Warning: " + message);
-        }
-
         /// <summary>An error line on standard error.</summary>
         public static void LogError(object message)
         {

@@ -39,18 +39,6 @@ namespace UnityEngine
         private static readonly List<Object> sPendingDestroy = new List<Object>();
         private static int sFrame;
 
-        /// <summary>Game time elapsed (frames stepped times 1/60 s).</summary>
-        public static float Time
-        {
-            get { return (float)TimeExact; }
-        }
-
-        /// <summary>Frames stepped since the start or the last Unload.</summary>
-        public static int Frame
-        {
-            get { return sFrame; }
-        }
-
         private static double TimeExact
         {
             get { return sFrame / 60.0; }

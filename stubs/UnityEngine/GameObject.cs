@@ -180,12 +180,6 @@ namespace UnityEngine
             return GetComponentsInChildren<T>(false, false);
         }
 
-        /// <summary>All components of type T on this object and its children, depth first.</summary>
-        public T[] GetComponentsInChildren<T>(bool includeInactive)
-        {
-            return GetComponentsInChildren<T>(includeInactive, false);
-        }
-
         private T[] GetComponentsInChildren<T>(bool includeInactive, bool firstOnly)
         {
             List<T> result = new List<T>();

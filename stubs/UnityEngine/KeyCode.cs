@@ -4,11 +4,6 @@ namespace UnityEngine
     /// <summary>Key codes (Unity's values; the Escape key is Android's back button).</summary>
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 }

@@ -30,11 +30,5 @@ namespace UnityEngine
         {
             EngineLoop.StopCoroutine(this, routine);
         }
-
-        /// <summary>Stops every coroutine of this behaviour.</summary>
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopAllCoroutines(this);
-        }
     }
 }

@@ -79,24 +79,6 @@ namespace UnityEngine
             return (name ?? string.Empty) + " (" + GetType().FullName + ")";
         }
 
-        /// <summary>Clones an object (a GameObject hierarchy, or a component's hierarchy).</summary>
-        public static Object Instantiate(Object original)
-        {
-            return Cloner.Instantiate(original, null, false);
-        }
-
-        /// <summary>Clones under a parent, keeping the original's local position.</summary>
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Cloner.Instantiate(original, parent, false);
-        }
-
-        /// <summary>Clones under a parent; with instantiateInWorldSpace the world position is kept.</summary>
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
-        {
-            return Cloner.Instantiate(original, parent, instantiateInWorldSpace);
-        }
-
         /// <summary>Generic form of Instantiate(original).</summary>
         public static T Instantiate<T>(T original) where T : Object
         {
@@ -107,12 +89,6 @@ namespace UnityEngine
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Cloner.Instantiate(original, parent, false);
-        }
-
-        /// <summary>Generic form of Instantiate(original, parent, worldPositionStays).</summary>
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Cloner.Instantiate(original, parent, worldPositionStays);
         }
 
         /// <summary>Destroys the object at the end of the current frame (OnDestroy then).</summary>

@@ -14,18 +14,6 @@ namespace UnityEngine
             return max <= min ? min : sRandom.Next(min, max);
         }
 
-        /// <summary>A float in [min, max].</summary>
-        public static float Range(float min, float max)
-        {
-            return min + (float)sRandom.NextDouble() * (max - min);
-        }
-
-        /// <summary>A float in [0, 1].</summary>
-        public static float value
-        {
-            get { return (float)sRandom.NextDouble(); }
-        }
-
         /// <summary>A random point inside the unit circle.</summary>
         public static Vector2 insideUnitCircle
         {

@@ -23,22 +23,10 @@ namespace UnityEngine
 
         /// <summary>Left edge.</summary>
         public float x { get { return m_XMin; } set { m_XMin = value; } }
-        /// <summary>Bottom edge.</summary>
-        public float y { get { return m_YMin; } set { m_YMin = value; } }
         /// <summary>Width.</summary>
         public float width { get { return m_Width; } set { m_Width = value; } }
-        /// <summary>Height.</summary>
-        public float height { get { return m_Height; } set { m_Height = value; } }
         /// <summary>Left edge.</summary>
         public float xMin { get { return m_XMin; } }
-        /// <summary>Right edge.</summary>
-        public float xMax { get { return m_XMin + m_Width; } }
-        /// <summary>Bottom edge.</summary>
-        public float yMin { get { return m_YMin; } }
-        /// <summary>Top edge.</summary>
-        public float yMax { get { return m_YMin + m_Height; } }
-        /// <summary>Size.</summary>
-        public Vector2 size { get { return new Vector2(m_Width, m_Height); } }
 
         /// <summary>"(x:.., y:.., width:.., height:..)".</summary>
         public override string ToString()

@@ -64,18 +64,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Lower-left corner offset; setting it resizes and moves as Unity does.</summary>
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                m_SizeDelta -= offset;
-                anchoredPosition += Vector2.Scale(offset, Vector2.one - m_Pivot);
-            }
-        }
-
         /// <summary>The rect in local space around the pivot.</summary>
         public Rect rect
         {

@@ -6,12 +6,6 @@ namespace UnityEngine
     /// <summary>A data asset (the config tables); loaded from JSON by Resources.</summary>
     public class ScriptableObject : Object
     {
-        /// <summary>A new instance of T.</summary>
-        public static T CreateInstance<T>() where T : ScriptableObject
-        {
-            return (T)CreateInstance(typeof(T));
-        }
-
         /// <summary>A new instance of that type.</summary>
         public static ScriptableObject CreateInstance(Type type)
         {

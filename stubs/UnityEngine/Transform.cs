@@ -51,20 +51,6 @@ namespace UnityEngine
             set { SetParent(value, true); }
         }
 
-        /// <summary>The topmost parent.</summary>
-        public Transform root
-        {
-            get
-            {
-                Transform t = this;
-                while (t.mParent != null)
-                {
-                    t = t.mParent;
-                }
-                return t;
-            }
-        }
-
         /// <summary>Number of children (destroyed ones count until the end of the frame).</summary>
         public int childCount
         {
@@ -155,12 +141,6 @@ namespace UnityEngine
             SetSiblingIndex(mParent.mChildren.Count);
         }
 
-        /// <summary>Moves this to the front of the parent's children.</summary>
-        public void SetAsFirstSibling()
-        {
-            SetSiblingIndex(0);
-        }
-
         /// <summary>Unparents every child (each keeps its world position).</summary>
         public void DetachChildren()
         {
@@ -206,19 +186,6 @@ namespace UnityEngine
             Vector3 d = p - position;
             Vector3 s = lossyScale;
             return new Vector3(Div(d.x, s.x), Div(d.y, s.y), Div(d.z, s.z));
-        }
-
-        /// <summary>Whether this is parent or an ancestor-or-self of it.</summary>
-        public bool IsChildOf(Transform p)
-        {
-            for (Transform t = this; t != null; t = t.mParent)
-            {
-                if (t == p)
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         /// <summary>Enumerates the children (foreach (Transform child in transform)).</summary>

@@ -22,44 +22,15 @@ namespace UnityEngine
         /// <summary>(1, 1).</summary>
         public static Vector2 one { get { return new Vector2(1f, 1f); } }
 
-        /// <summary>Length.</summary>
-        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
-
         /// <summary>Component-wise product.</summary>
         public static Vector2 Scale(Vector2 a, Vector2 b)
         {
             return new Vector2(a.x * b.x, a.y * b.y);
         }
 
-        /// <summary>Interpolation clamped to [0, 1].</summary>
-        public static Vector2 Lerp(Vector2 a, Vector2 b, float t)
-        {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        /// <summary>Interpolation without clamping.</summary>
-        public static Vector2 LerpUnclamped(Vector2 a, Vector2 b, float t)
-        {
-            return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t);
-        }
-
-        /// <summary>Distance between two points.</summary>
-        public static float Distance(Vector2 a, Vector2 b)
-        {
-            return (a - b).magnitude;
-        }
-
         public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
         public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
-        public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
         public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
-        public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
-        public static bool operator ==(Vector2 a, Vector2 b) { return (a - b).sqrMagnitude < 9.99999944E-11f; }
-        public static bool operator !=(Vector2 a, Vector2 b) { return !(a == b); }
-
-        /// <summary>Squared length.</summary>
-        public float sqrMagnitude { get { return x * x + y * y; } }
 
         /// <summary>Drops z.</summary>
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
