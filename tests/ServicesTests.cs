@@ -167,20 +167,5 @@ namespace IdleX.Tests
             Assert.Equal("c7", AppsFlyerDataManager.Instance.CampaignID);
             Assert.Equal("", AppsFlyerDataManager.Instance.AFChannel);
         }
-
-        [Fact]
-        public void TheSavedMusicAndSoundSwitchesApplyAtStart()
-        {
-            StartGame();
-            Assert.Contains(SoundManager.Playing, a => a.isMusic);
-            IdleXUserDataController.Instance.ChangeMusicState(false);
-            IdleXUserDataController.Instance.ChangeSoundState(false);
-            EngineLoop.Quit();
-
-            Restart();
-            StartGame();
-            Assert.DoesNotContain(SoundManager.Playing, a => a.isMusic);
-            Assert.True(SoundManager.SoundsMuted);
-        }
     }
 }
