@@ -11,13 +11,11 @@ public class UIDOTween : MonoBehaviour
 {
     public enum TweenType
     {
-        Scale,
-        Fade,
-        LocalMove
+        Scale
     }
 
     /// <summary>
-    /// One tween of this object from a value to a value; Fade uses x of the values as alpha.
+    /// One tween of this object from a value to a value.
     /// </summary>
     [Serializable]
     public class SingleTween
@@ -81,32 +79,11 @@ public class UIDOTween : MonoBehaviour
     /// </summary>
     private Tweener Create(SingleTween tween)
     {
-        CanvasGroup group = null;
-        if (tween.type == TweenType.Fade)
-        {
-            group = GetComponent<CanvasGroup>();
-            if (group == null)
-            {
-                group = gameObject.AddComponent<CanvasGroup>();
-            }
-        }
         float progress = 0f;
         return DOTween.To(() => progress, t =>
         {
             progress = t;
-            Vector3 value = tween.from + (tween.to - tween.from) * t;
-            switch (tween.type)
-            {
-                case TweenType.Fade:
-                    group.alpha = value.x;
-                    break;
-                case TweenType.LocalMove:
-                    transform.localPosition = value;
-                    break;
-                default:
-                    transform.localScale = value;
-                    break;
-            }
+            transform.localScale = tween.from + (tween.to - tween.from) * t;
         }, 1f, tween.duration);
     }
 }

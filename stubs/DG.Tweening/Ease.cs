@@ -6,14 +6,11 @@ namespace DG.Tweening
     {
         Unset,
         Linear,
-        InQuad,
         OutQuad,
-        InOutQuad,
         InCubic,
         OutCubic,
         InOutCubic,
         InQuart,
-        OutQuart,
-        InOutQuart
+        OutQuart
     }
 }

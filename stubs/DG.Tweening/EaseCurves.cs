@@ -18,10 +18,6 @@ namespace DG.Tweening
             {
                 case Ease.Linear:
                     return t;
-                case Ease.InQuad:
-                    return t * t;
-                case Ease.InOutQuad:
-                    return t < 0.5f ? 2f * t * t : 1f - 2f * (1f - t) * (1f - t);
                 case Ease.InCubic:
                     return t * t * t;
                 case Ease.OutCubic:
@@ -32,8 +28,6 @@ namespace DG.Tweening
                     return t * t * t * t;
                 case Ease.OutQuart:
                     return 1f - (float)Math.Pow(1f - t, 4);
-                case Ease.InOutQuart:
-                    return t < 0.5f ? 8f * (float)Math.Pow(t, 4) : 1f - 8f * (float)Math.Pow(1f - t, 4);
                 default:
                     // Ease.OutQuad and Unset (DOTween's default ease).
                     return 1f - (1f - t) * (1f - t);
