@@ -20,7 +20,6 @@ namespace IdleX.Tests
         private static IdleXUserDataController User => IdleXUserDataController.Instance;
         private static double Cash => User.GetUserCommonData().GetCurrentCash();
         private static int Diamonds => User.GetUserCommonData().SuperCash;
-        private static IdleXManagerDataModel Managers => User.GetUserData().ManagerDataModel;
         private static IdleXWorkerDataModel Workers => User.GetUserData().WorkerDataModle;
         private static double Price(int floor) => IdleXGameDataController.Instance.GetGameData().WorkerDataList[floor - 1][0].UpgradeCost;
 
@@ -79,6 +78,7 @@ namespace IdleX.Tests
 
             Tap(Floor(1) + Buy);
             Assert.Equal(new[] { "FIRST_CLICK_WORKER" }, Hands());
+            EngineLoop.Run(3);
             Tap(Floor(1) + "m_WorkingBtn");
             Assert.Empty(Hands());
             EngineLoop.Run(20);
@@ -115,8 +115,8 @@ namespace IdleX.Tests
 
         /// <summary>
         /// From the HUD button: x1 off without cash, then tapped; x10 held for 0.3 s (one upgrade
-        /// after 0.2 s, one on release); Max with little cash; x10 past level 50, then x50 to the top
-        /// from the view opened again; Max, and off.
+        /// after 0.2 s, one on release); Max with little cash; x10 past level 50; Max near the top;
+        /// then x50 to the top from the view opened again; Max, and off.
         /// </summary>
         private static void UpgradeToTheTop(string hud, string view, int level, int diamonds)
         {
@@ -144,6 +144,20 @@ namespace IdleX.Tests
             {
                 PayShown(view);
             }
+            // At Lv58 with cash for one of the last two levels, Max offers that one.
+            Tap(view + "Up1");
+            double cost = 0;
+            while (int.Parse(TextAt(hud + "/m_TxtUpgrade").Substring(3)) < 58)
+            {
+                cost = Cash;
+                PayShown(view);
+                cost -= Cash;
+            }
+            User.ChangeCash(false, Cash - 1.5 * cost);
+            Tap(view + "UpMax");
+            Assert.Equal("Level up x1", TextAt(view + "LevelUpNum"));
+            PayShown(view);
+            User.ChangeCash(true, 1e12);
             // Opened again past the last boost level but one, x50 still goes to the top.
             Tap(view + "BackBtn");
             Tap(hud + "/m_BtnUpgrade");
@@ -213,14 +227,7 @@ namespace IdleX.Tests
             string diamondBtn = Floor(3) + Buy.Replace("Cash", "SuperCash");
             Assert.Null(TextAt(diamondBtn + "/UnlockWithSuperCashNumText"));
             // Idle income, and so a diamond price under 10000, comes with a manager on each stage.
-            User.ChangeCash(true, 1e6);
-            foreach (ManagerType type in new[] { ManagerType.Worker, ManagerType.Elevator, ManagerType.Customer })
-            {
-                User.HireManager(type);
-            }
-            User.ChangeWorkerManager(true, Managers.HiredWorkerManagerData[0], 1);
-            User.ChangeElevatorManager(true, Managers.HiredElevatorManagerData[0]);
-            User.ChangeCustomerManager(true, Managers.HiredCustomerManagerData[0]);
+            HireManagers();
             int price = int.Parse(TextAt(diamondBtn + "/UnlockWithSuperCashNumText").Replace(",", ""));
 
             Tap(diamondBtn);

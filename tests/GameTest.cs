@@ -49,6 +49,21 @@ namespace IdleX.Tests
             EngineLoop.Run(5);
         }
 
+        /// <summary>A manager on the first floor, the elevator and the market, so the market earns while away.</summary>
+        protected static void HireManagers()
+        {
+            var data = IdleXGameData.IdleXUserDataController.Instance;
+            data.ChangeCash(true, 1e6);
+            data.HireManager(IdleXModel.ManagerType.Worker);
+            data.HireManager(IdleXModel.ManagerType.Elevator);
+            data.HireManager(IdleXModel.ManagerType.Customer);
+            var managers = data.GetUserData().ManagerDataModel;
+            data.ChangeWorkerManager(true, managers.HiredWorkerManagerData[0], 1);
+            data.ChangeElevatorManager(true, managers.HiredElevatorManagerData[0]);
+            data.ChangeCustomerManager(true, managers.HiredCustomerManagerData[0]);
+            Assert.True(data.GetUserCommonData().GetCurrentBaseData().IdleCash > 0);
+        }
+
         /// <summary>A tap on the screen, then one frame.</summary>
         protected static void Tap(string path)
         {

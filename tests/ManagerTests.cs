@@ -31,6 +31,7 @@ namespace IdleX.Tests
         {
             StartGame();
             Tap(FirstFloor + "LockView/UnlockBtns/UnlockWithCashBtn");
+            EngineLoop.Run(3);
             Tap(FirstFloor + "m_WorkingBtn");
             EngineLoop.Run(20);
             Tap("ElevatorShaft/m_WorkingBtn");
@@ -214,6 +215,16 @@ namespace IdleX.Tests
             Assert.Equal(0, manager.SkillEffectTime);
             Tap(FirstFloor + "SkillButton/SkillBtn");
             Assert.True(manager.isSkillOn);
+
+            // After a relaunch the running skill shows on its own floor only.
+            IdleXUserDataController.Instance.ChangeCash(true, 1000);
+            Tap("Floors/IdleXWorkerView(Clone)#2/LockView/UnlockBtns/UnlockWithCashBtn");
+            EngineLoop.Run(3);
+            EngineLoop.Quit();
+            Restart();
+            StartGame();
+            Assert.EndsWith("s", TextAt(FirstFloor + "SkillButton/m_TxtTime"));
+            Assert.Equal("", TextAt("Floors/IdleXWorkerView(Clone)#2/SkillButton/m_TxtTime"));
         }
 
         [Fact]

@@ -43,20 +43,6 @@ namespace IdleX.Tests
             }
         }
 
-        /// <summary>A manager on the first floor, the elevator and the market, so the market earns while away.</summary>
-        private static void HireManagers()
-        {
-            Data.ChangeCash(true, 1e6);
-            Data.HireManager(ManagerType.Worker);
-            Data.HireManager(ManagerType.Elevator);
-            Data.HireManager(ManagerType.Customer);
-            var managers = Data.GetUserData().ManagerDataModel;
-            Data.ChangeWorkerManager(true, managers.HiredWorkerManagerData[0], 1);
-            Data.ChangeElevatorManager(true, managers.HiredElevatorManagerData[0]);
-            Data.ChangeCustomerManager(true, managers.HiredCustomerManagerData[0]);
-            Assert.True(Common.GetCurrentBaseData().IdleCash > 0);
-        }
-
         private static void MoveOfflineStartBack(long seconds)
         {
             Common.OfflineStartTime -= seconds;
@@ -112,7 +98,19 @@ namespace IdleX.Tests
             Tap("IdleXPrestigeView/m_BackBtn");
             Assert.False(Shown("IdleXPrestigeView"));
 
-            Common.GetCurrentBaseData().PrestigeLevel = 5;
+            // The last level: the market's idle income is reset, the widget stays, floors are
+            // bought as before and the widget says no more levels are coming.
+            Common.GetCurrentBaseData().PrestigeLevel = 4;
+            HireManagers();
+            Data.ChangeCash(true, 1e15);
+            Tap(PrestigeWidget);
+            Tap("IdleXPrestigeView/m_PrestigeBtn");
+            EngineLoop.Run(1);
+            Assert.Equal(5, Common.GetCurrentBaseData().PrestigeLevel);
+            Assert.Equal(0, Common.GetCurrentBaseData().IdleCash);
+            Tap(Reward + "m_ClaimBtn");
+            UnlockFloors(5);
+            Assert.Equal(5, Data.GetUserData().WorkerDataModle.WorkerDataList.Count);
             Tap(PrestigeWidget);
             Assert.False(Shown("IdleXPrestigeView"));
             Assert.Equal("More prestige levels coming soon.", TextAt("IdleXLabelTipsView(Clone)/Tips"));

@@ -115,6 +115,10 @@ namespace IdleX.Tests
         public void AKeptPropUsedFromThePropsViewRaisesIncomeForItsTimeAndTheOverviewListsIt()
         {
             StartWithStore();
+            Tap("Floors/IdleXWorkerView(Clone)/LockView/UnlockBtns/UnlockWithCashBtn");
+            EngineLoop.Run(3);
+            HireManagers();
+            double idle = IdleXUserDataController.Instance.GetUserData().CashData.IdleCash;
             IdleXUserDataController.Instance.ChangeNotUsedPropCount(true, TypeOfProp.X2, 3600, 1);
             Tap("PropsTog");
             Tap("Saved/IdleXNoUsedPropItem(Clone)/UseBtn");
@@ -128,12 +132,18 @@ namespace IdleX.Tests
             Tap("IdleXPropsView/TotalBtn");
             Assert.Equal("2x Income Boost", TextAt("IdleXBoostOverItem(Clone)/m_IncomeText"));
             Assert.Equal("2x Income", TextAt("IdleXBoostTotalItem(Clone)/m_BoostTotalText"));
+            Assert.Equal(2 * idle, IdleXUserDataController.Instance.GetUserData().CashData.IdleCash);
 
             EngineLoop.Run(3601);
+            Assert.Equal(idle, IdleXUserDataController.Instance.GetUserData().CashData.IdleCash);
             Assert.Equal(1, IdleXBuffDataController.Instance.GetToolsFactor());
             Assert.Equal("", TextAt(TopBar));
             Assert.Null(TextAt("IdleXBoostOverItem(Clone)/m_IncomeText"));
             Assert.Equal("1x Income", TextAt("IdleXBoostTotalItem(Clone)/m_BoostTotalText"));
+            // The overview lies over the props view: back returns to it.
+            Tap("IdleXBoostOverview/m_BackBtn");
+            EngineLoop.Step();
+            Assert.NotNull(IdleXWindowManager.GetView("PropsView/IdleXPropsView"));
         }
 
         [Fact]

@@ -598,6 +598,7 @@ namespace IdleXGameData
                 mUserDataHelper.UserCommonDataModel.UserPropModel.UsingProps.Remove(propType);
                 // The boost rate is recomputed once the prop is gone so income stops counting it.
                 GetUserCommonData().ToolsIncomeRate = IdleXPropsSystemController.Instance.GetBoostNum(false);
+                ChangeIdleCash();
                 if (OnUseOutProp != null)
                 {
                     OnUseOutProp(propType);
@@ -709,6 +710,7 @@ namespace IdleXGameData
             // Each per-market model resets itself here. Common data such as super cash and the new
             // factor is kept.
             mUserDataHelper.DoPrestige();
+            ChangeIdleCash();
         }
 
 

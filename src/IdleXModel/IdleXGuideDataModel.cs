@@ -34,12 +34,15 @@ namespace IdleXModel
         }
 
         /// <summary>
-        /// Deletes the key and reloads, so this market's tutorial starts over.
+        /// Deletes the key and reloads, so this market's tutorial starts over. The prestige
+        /// widget, once unlocked, stays.
         /// </summary>
         public override void Prestige()
         {
+            var prestigeUnlock = GetGuidState("IDLEX_GUIDE_KEY_UNLOCK_PRESTIGE");
             Singleton<EasyDataHelper>.Instance.GetES3Helper().DeleteKey(mDataIndex + "IDLEX_USERDATA_KEY_GUIDE");
             Load();
+            SetGuidState("IDLEX_GUIDE_KEY_UNLOCK_PRESTIGE", prestigeUnlock);
         }
 
         public GuideState GetGuidState(string key)

@@ -67,9 +67,9 @@ namespace IdleXView
                 canUpgradeLevels++;
                 tempCost += Cost(mCurrentLevel + canUpgradeLevels);
             } while (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= tempCost);
-            // The loop always adds one level past what cash covers, so it is taken back here. At
-            // the table end the loop stops by the cap instead, and the last level is kept.
-            if ((canUpgradeLevels >= 1) && (mCurrentLevel + canUpgradeLevels) < MonoSingleton<IdleXGameDataController>.Instance.GetGameData().ElevatorDataList.Count)
+            // The loop adds one level past what cash covers, or a 51st, so it is taken back here.
+            // When cash covers the levels up to the table end, the last level is kept.
+            if ((canUpgradeLevels >= 1) && (canUpgradeLevels > 50 || Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < tempCost))
             {
                 tempCost -= Cost(mCurrentLevel + canUpgradeLevels);
                 canUpgradeLevels--;

@@ -386,8 +386,8 @@ namespace IdleXView
                 // Removes the unaffordable level the loop stopped on, so the example ends at 2
                 // levels costing 70. With only one level it is kept, so the price of the next
                 // level still shows and the cash check in InitUpgradeButtonStatus disables the
-                // button. Nothing is removed when the loop ended at the table's end.
-                if (mUpgradeLevelNum > 1 && mCurrentCustomerLevel + mUpgradeLevelNum < MonoSingleton<IdleXGameDataController>.Instance.GetGameData().CustomerDataList.Count)
+                // button. Nothing is removed when cash covers the sum.
+                if (mUpgradeLevelNum > 1 && Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < mRealCost)
                 {
                     mRealCost -= Cost(mCurrentCustomerLevel + mUpgradeLevelNum);
                     mUpgradeLevelNum--;

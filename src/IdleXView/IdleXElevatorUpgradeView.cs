@@ -340,9 +340,8 @@ namespace IdleXView
 
                 // This removes the unaffordable last step, turning 3 levels at 120 into 2 levels
                 // at 70. With a single unaffordable level, it keeps 1 level so a price still shows
-                // while the button stays disabled. Nothing is removed when the loop stopped at the
-                // level cap.
-                if (mUpgradeLevelNum > 1 && mCurrentElevatorLevel + mUpgradeLevelNum < MonoSingleton<IdleXGameDataController>.Instance.GetGameData().ElevatorDataList.Count)
+                // while the button stays disabled. Nothing is removed when cash covers the sum.
+                if (mUpgradeLevelNum > 1 && Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < mRealCost)
                 {
                     mRealCost -= Cost(mCurrentElevatorLevel + mUpgradeLevelNum);
                     mUpgradeLevelNum--;

@@ -21,16 +21,16 @@ namespace IdleXView
 
         /// <summary>
         /// 1-based worker layer. It is used only when mManagerType is Worker, and must be set
-        /// before InitView for instances whose type is None at Awake.
+        /// before InitView.
         /// </summary>
         public int WorkerLayer = 1;
         bool mIsAssigned;
 
         void Awake()
         {
-            // With no type set in the inspector, setup waits for InitView so the caller can set
-            // the type and layer first.
-            if (mManagerType == IdleXModel.ManagerType.None)
+            // With no type set in the inspector, or for a worker button, setup waits for InitView
+            // so the caller can set the type and layer first.
+            if (mManagerType == IdleXModel.ManagerType.None || mManagerType == IdleXModel.ManagerType.Worker)
             {
                 return;
             }

@@ -185,7 +185,7 @@ namespace IdleXView
         {
             HQSound.PlaySound("IdleXButtonSound");
             EventLogger.Instance.LogEvent("dialog_boosts", "action", "total");
-            IdleXWindowManager.ShowGamePopupView("PropsView/IdleXBoostOverview");
+            IdleXWindowManager.ShowGamePopupView("PropsView/IdleXBoostOverview", false);
         }
         #endregion
 

@@ -381,13 +381,10 @@ namespace IdleXView
                     }
                 }
 
-                // Drop the unaffordable last level that broke the loop. When the loop ends by
-                // reaching the table's last level instead, the sum is kept as is, so mRealCost can
-                // exceed cash and leave the button disabled. The mUpgradeLevelNum > 1 guard keeps
-                // a single unaffordable level in place, so the view still shows its price.
-                if (mUpgradeLevelNum > 1 && mCurrentWorkerLevel + mUpgradeLevelNum <
-                    MonoSingleton<IdleXGameDataController>.Instance.GetGameData().WorkerDataList[mCurrentWorkerLayer - 1]
-                        .Count)
+                // Drop the unaffordable last level that broke the loop, also when it is the
+                // table's last level. The mUpgradeLevelNum > 1 guard keeps a single unaffordable
+                // level in place, so the view still shows its price.
+                if (mUpgradeLevelNum > 1 && Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < mRealCost)
                 {
                     mRealCost -= this.Cost(mCurrentWorkerLayer, mCurrentWorkerLevel + mUpgradeLevelNum);
                     mUpgradeLevelNum--;

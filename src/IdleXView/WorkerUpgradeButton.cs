@@ -80,9 +80,9 @@ namespace IdleXView
             }
             while (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= cost);
             // The loop ends one level past what cash covers, so that level's cost is removed. With
-            // cash 100 and costs 40, 50, 30, the total reaches 120 and 2 is returned. At the table
-            // end nothing is removed.
-            if (levels >= 1 && mCurrentLevel + levels < MonoSingleton<IdleXGameDataController>.Instance.GetGameData().WorkerDataList[CurrentLayer - 1].Count)
+            // cash 100 and costs 40, 50, 30, the total reaches 120 and 2 is returned. A 51st level
+            // is removed too; nothing is removed when cash covers the levels up to the table end.
+            if (levels >= 1 && (levels > 50 || Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < cost))
             {
                 cost -= Cost(CurrentLayer, mCurrentLevel + levels);
                 levels--;
