@@ -231,7 +231,7 @@ namespace IdleX.Tests
             int price = int.Parse(TextAt(diamondBtn + "/UnlockWithSuperCashNumText").Replace(",", ""));
 
             Tap(diamondBtn);
-            Assert.NotNull(IdleXWindowManager.GetView("StoreView/IdleXNoDiamondsView"));
+            Assert.Equal("Get More", TextAt("IdleXNoDiamondsView/GoToShopBtn/ButtonText"));
 
             User.ChangeSuperCash(true, price + 5);
             Tap(diamondBtn);
@@ -277,6 +277,7 @@ namespace IdleX.Tests
         public void TheBarrierAsksForCashAndDiamondsAndStaysOpenedByDiamondsAcrossARestart()
         {
             OwnFloors(5);
+            Assert.Null(TextAt(Floor(6) + Buy + "/UnlockWithCashNumText"));
             Tap(Barrier + "Lock/ReadyUnlockBtn");
             Assert.Equal("No enough cash", TextAt(Barrier + "IdleXLabelTipsView(Clone)/Tips"));
             Assert.Equal(-2, Workers.UnlockWaitTime);

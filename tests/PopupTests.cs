@@ -103,11 +103,13 @@ namespace IdleX.Tests
             Common.GetCurrentBaseData().PrestigeLevel = 4;
             HireManagers();
             Data.ChangeCash(true, 1e15);
+            Assert.NotNull(TextAt("IdleCash/IdleCashBg/IdleCashText"));
             Tap(PrestigeWidget);
             Tap("IdleXPrestigeView/m_PrestigeBtn");
             EngineLoop.Run(1);
             Assert.Equal(5, Common.GetCurrentBaseData().PrestigeLevel);
             Assert.Equal(0, Common.GetCurrentBaseData().IdleCash);
+            Assert.Null(TextAt("IdleCash/IdleCashBg/IdleCashText"));
             Tap(Reward + "m_ClaimBtn");
             UnlockFloors(5);
             Assert.Equal(5, Data.GetUserData().WorkerDataModle.WorkerDataList.Count);
@@ -251,6 +253,9 @@ namespace IdleX.Tests
         public void BackKeyAsksBeforeExitingAndCancelCloses()
         {
             StartGame();
+            Input.PressKey(KeyCode.Escape);
+            EngineLoop.Run(0.1f);
+            // A second press leaves one exit view, which Cancel closes.
             Input.PressKey(KeyCode.Escape);
             EngineLoop.Run(0.1f);
             Tap("IdleXComfirExitGameView/m_CancelBtn");

@@ -39,6 +39,7 @@ namespace IdleX.Tests
         private static double SellOneRound()
         {
             Tap(FirstFloor + "LockView/UnlockBtns/UnlockWithCashBtn");
+            EngineLoop.Run(3);
             Tap(FirstFloor + "m_WorkingBtn");
             EngineLoop.Run(20);
             double produced = double.Parse(TextAt(FirstFloor + "GoodsStoragePlace/Counter/AmountText"));
@@ -63,8 +64,8 @@ namespace IdleX.Tests
 
             double produced = SellOneRound();
             Assert.Equal(2 * produced, Common.GetCurrentCash());
-            Assert.Equal(4 * 3600 - 80, Common.GetCurrentBaseData().BoostTime);
-            Assert.Equal("3h 58m 40s", TextAt("Bottom/m_CountDownText"));
+            Assert.Equal(4 * 3600 - 83, Common.GetCurrentBaseData().BoostTime);
+            Assert.Equal("3h 58m 37s", TextAt("Bottom/m_CountDownText"));
         }
 
         [Fact]
@@ -98,8 +99,11 @@ namespace IdleX.Tests
             Assert.Equal(80, Common.SuperCash);
             Assert.Equal("80", TextAt("IdleXMainView/SuperCash/m_TxtCurrentCash"));
             Assert.Equal("Get 80 Diamonds", TextAt("IdleXBoughtOrUseView/m_DescriptionText"));
-            // The first paid purchase also brings the first-purchase bonus boost, once.
-            Assert.Equal("Get X5", TextAt("IdleXBoughtOrUseView#2/m_DescriptionText"));
+            // The first paid purchase also brings the first-purchase bonus boost, once, shown when
+            // the reward is claimed.
+            EngineLoop.Step();
+            Tap("IdleXBoughtOrUseView/m_ClaimBtn");
+            Assert.Equal("Get X5", TextAt("IdleXBoughtOrUseView/m_DescriptionText"));
             Tap(DiamondPack);
             Assert.Equal(160, Common.SuperCash);
             Assert.Equal(1, Common.UserPropModel.AllNoUsedProps[TypeOfProp.X5][3600]);

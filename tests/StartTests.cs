@@ -1,6 +1,7 @@
 using System.Linq;
 using IdleXGameData;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace IdleX.Tests
@@ -29,8 +30,10 @@ namespace IdleX.Tests
         public void FirstFloorGoodsGoUpTheElevatorAndCustomersPayForThem()
         {
             StartGame();
+            Assert.False(TextScreen.Tap(FirstFloor + "m_WorkingBtn"));
             Tap(FirstFloor + "LockView/UnlockBtns/UnlockWithCashBtn");
             Assert.Equal(0, PlayerCash);
+            EngineLoop.Run(3);
 
             Tap(FirstFloor + "m_WorkingBtn");
             EngineLoop.Run(20);

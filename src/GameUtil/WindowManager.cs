@@ -23,10 +23,11 @@ public static class WindowManager
 
     /// <summary>
     /// Instantiates the view prefab at viewName in the window of layer and returns the instance.
-    /// A view already open under that name stays, but the name now points to the new one.
+    /// A view already open under that name is closed first, so one view stays under the name.
     /// </summary>
     public static GameObject ShowView(string viewName, int layer)
     {
+        CloseView(viewName);
         GameObject view = Object.Instantiate(AssetUtils.GetPrefabView(viewName, true), GetWindow(layer).transform);
         view.name = viewName.Substring(viewName.LastIndexOf('/') + 1);
         mViews[viewName] = view;

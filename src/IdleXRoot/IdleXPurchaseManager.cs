@@ -171,16 +171,31 @@ namespace IdleXRoot
         }
 
         /// <summary>
-        /// One bonus popup for each granted boost.
+        /// One bonus popup for each granted boost, each once the reward popup before it closes, as
+        /// one reward popup is open at a time.
         /// </summary>
-        private static void ShowPurchaseBonus(List<GiftStoreItem> items)
+        private static void ShowPurchaseBonus(List<GiftStoreItem> items, int next = 0)
         {
-            foreach (var item in items)
+            if (next == items.Count)
             {
-                var type = (TypeOfProp)item.income_increase_factor;
-                IdleXRewardViewController.ShowGetBonusRewardView(
-                    MonoSingleton<IdleXPropsSystemController>.Instance.GetStorePropIcon(type, item.active_time_seconds), type);
+                return;
             }
+            var open = IdleXWindowManager.GetView("StoreView/IdleXBoughtOrUseView");
+            if (open != null)
+            {
+                var openView = open.GetComponent<IdleXBoughtOrUseView>();
+                var closeAction = openView.OnCloseView;
+                openView.OnCloseView = () =>
+                {
+                    closeAction?.Invoke();
+                    ShowPurchaseBonus(items, next);
+                };
+                return;
+            }
+            var type = (TypeOfProp)items[next].income_increase_factor;
+            IdleXRewardViewController.ShowGetBonusRewardView(
+                MonoSingleton<IdleXPropsSystemController>.Instance.GetStorePropIcon(type, items[next].active_time_seconds), type);
+            ShowPurchaseBonus(items, next + 1);
         }
 
         private static IdleXStoreIapModel GetStoreIapModel()

@@ -142,7 +142,10 @@ namespace UnityEngine.EventSystems
             return suffixCount == 1 ? suffixMatch : null;
         }
 
-        /// <summary>Every active object under the roots, depth first, with its path.</summary>
+        /// <summary>
+        /// Every active object under the roots, depth first, with its path; an object that an
+        /// active one covers (the view file's "covers") is left out with its children.
+        /// </summary>
         private static List<KeyValuePair<string, GameObject>> ActiveObjects()
         {
             var result = new List<KeyValuePair<string, GameObject>>();
@@ -159,7 +162,32 @@ namespace UnityEngine.EventSystems
             {
                 Collect(roots[i], names[i], result);
             }
+            var covered = new HashSet<GameObject>();
+            foreach (KeyValuePair<string, GameObject> entry in result)
+            {
+                foreach (string name in entry.Value.mCovers ?? new string[0])
+                {
+                    covered.Add(NearestNamed(entry.Value, name));
+                }
+            }
+            result.RemoveAll(entry => Ancestry(entry.Value).Exists(covered.Contains));
             return result;
+        }
+
+        /// <summary>The nearest child of that name of the object's parents, or null.</summary>
+        private static GameObject NearestNamed(GameObject go, string name)
+        {
+            for (Transform t = go.transform.parent; t != null; t = t.parent)
+            {
+                for (int i = 0; i < t.childCount; i++)
+                {
+                    if (t.GetChild(i).gameObject.name == name)
+                    {
+                        return t.GetChild(i).gameObject;
+                    }
+                }
+            }
+            return null;
         }
 
         private static void Collect(GameObject go, string path, List<KeyValuePair<string, GameObject>> result)

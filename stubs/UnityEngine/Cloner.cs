@@ -74,6 +74,7 @@ namespace UnityEngine
         {
             GameObject go = new GameObject(src.name, false);
             go.mActiveSelf = src.mActiveSelf;
+            go.mCovers = src.mCovers;
             map[src] = go;
             map[src.mTransform] = go.mTransform;
             foreach (Component c in src.mComponents)

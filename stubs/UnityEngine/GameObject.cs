@@ -10,6 +10,11 @@ namespace UnityEngine
         internal readonly List<Component> mComponents = new List<Component>();
         internal readonly RectTransform mTransform;
         internal bool mActiveSelf = true;
+        /// <summary>
+        /// The view file's "covers": names of the objects that this one lies over while it is
+        /// active (each the nearest child of that name up its parents). TextScreen skips them.
+        /// </summary>
+        internal string[] mCovers;
         /// <summary>Part of a loaded prefab asset: never in the scene or the loop.</summary>
         internal readonly bool mIsAsset;
 

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Text.Json;
 
@@ -10,8 +11,8 @@ namespace UnityEngine
 {
     /// <summary>
     /// Reads Resources/&lt;path&gt;.prefab: { "name", "active", "components": [type names],
-    /// "fields": { field: value }, "children": [ nodes ] }. Built once as an asset (no Awake, not in
-    /// the scene); Instantiate clones it. See DESIGN.md "Views".
+    /// "fields": { field: value }, "covers": [names], "children": [ nodes ] }. Built once as an
+    /// asset (no Awake, not in the scene); Instantiate clones it. See DESIGN.md "Views".
     /// </summary>
     internal static class PrefabLoader
     {
@@ -74,6 +75,10 @@ namespace UnityEngine
             if (spec.TryGetProperty("active", out JsonElement active) && active.ValueKind == JsonValueKind.False)
             {
                 go.mActiveSelf = false;
+            }
+            if (spec.TryGetProperty("covers", out JsonElement covers))
+            {
+                go.mCovers = covers.EnumerateArray().Select(c => c.GetString()).ToArray();
             }
             if (parent != null)
             {
