@@ -199,14 +199,18 @@ namespace IdleX.Tests
             Tap(Floor(1) + Buy);
             Assert.Equal(0, Cash);
             EngineLoop.Run(3);
+            // Relaunched before Lv10, the next floor is set up at launch and again at Lv10.
+            EngineLoop.Quit();
+            Restart();
+            StartGame();
             User.WorkerUpgrade(1, 9);
 
             Assert.Equal("100", TextAt(Floor(2) + Buy + "/UnlockWithCashNumText"));
             User.ChangeCash(true, 99);
             Assert.False(On(Floor(2) + Buy));
-            User.ChangeCash(true, 1);
+            User.ChangeCash(true, 101);
             Tap(Floor(2) + Buy);
-            Assert.Equal(0, Cash);
+            Assert.Equal(100, Cash);
             EngineLoop.Run(3);
             Assert.Equal("Lv.1", TextAt(Floor(2) + "UpgradeButton/m_TxtUpgrade"));
 

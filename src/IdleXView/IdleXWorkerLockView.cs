@@ -46,11 +46,11 @@ namespace IdleXView
 
 		/// <summary>
 		/// When canShowUnlockBtn is false nothing is loaded or subscribed, mHadInit stays false,
-		/// and the buttons never get listeners.
+		/// and the buttons never get listeners. A panel already set up is left as it is.
 		/// </summary>
 		public void SetUnlockUi(bool canShowUnlockBtn)
 		{
-			if (!canShowUnlockBtn)
+			if (!canShowUnlockBtn || mHadInit)
 			{
 				return;
 			}
@@ -70,8 +70,7 @@ namespace IdleXView
 			{
 				InitGuide();
 			}
-			// Listeners are added each time this runs; calling it twice on one panel would fire
-			// each purchase twice.
+			// Listeners are added once per panel, so each purchase fires once.
 			m_UnlockWithCashBtn.onClick.AddListener(UnlockBtnWithCashListener);
 			m_UnlocWithSuperCashkBtn.onClick.AddListener(UnlockBtnWithSuperCashListener);
 			// The unlock price is the upgrade cost of the first entry in this floor's worker
