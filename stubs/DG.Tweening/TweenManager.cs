@@ -66,10 +66,13 @@ namespace DG.Tweening
             }
         }
 
-        /// <summary>Logs an exception caught in a tween (safe mode logs and goes on).</summary>
+        /// <summary>
+        /// An error caught in a tween: safe mode takes care of it and logs a warning (DOTween's
+        /// default safe-mode log level), then goes on.
+        /// </summary>
         internal static void Report(Exception e)
         {
-            Debug.LogException(e);
+            Console.Error.WriteLine("Warning: DOTween safe mode took care of an error in a tween: " + e.Message);
         }
 
         private static void Tick(UpdateType type, float dt)
