@@ -1,4 +1,3 @@
-using GameUtil;
 using IdleXGameData;
 using IdleXModel;
 using Xunit;
