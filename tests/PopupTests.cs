@@ -292,6 +292,16 @@ namespace IdleX.Tests
             Assert.Equal(2, Common.CurrentIndex);
             Assert.True(Common.BaseDataList[1].OfflineStartTime > 0);
             Assert.NotNull(TextAt(Floor(0) + "LockView/UnlockBtns/UnlockWithCashBtn/UnlockWithCashNumText"));
+            // This market's difficulty is 1.5: the first floor's levels ramp up to it by Lv10.
+            Data.ChangeCash(true, 1000);
+            Tap(Floor(0) + "LockView/UnlockBtns/UnlockWithCashBtn");
+            EngineLoop.Run(3);
+            Data.WorkerUpgrade(1, 8);
+            Tap(Floor(0) + "UpgradeButton/m_BtnUpgrade");
+            Tap("IdleXWorkerUpgradeView/Up1");
+            double lv10 = IdleXGameDataController.Instance.GetGameData().WorkerDataList[0][9].UpgradeCost;
+            Assert.Equal(NumberUnit.MinifyFormat(lv10 * 1.5), TextAt("IdleXWorkerUpgradeView/UpgradeBtn/Cost"));
+            Tap("IdleXWorkerUpgradeView/BackBtn");
 
             IdleXGameWindowController.Instance.ChangeToOtherMap(1);
             EngineLoop.Run(3);

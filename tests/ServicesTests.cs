@@ -1,8 +1,12 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using EazyTools.SoundManager;
 using GiftClient;
 using GiftUnityIAP;
 using GiftVideoAds;
+using IdleXController;
 using IdleXGameData;
 using IdleXModel;
 using IdleXRoot;
@@ -34,6 +38,12 @@ namespace IdleX.Tests
             Restart();
             StartGame();
         }
+
+        /// <summary>The video-status observers that this game's ad controller left with the ads library.</summary>
+        private static List<Action<string, bool>> VideoObservers() =>
+            ((List<Action<string, bool>>)typeof(GiftVideoAdsHelper)
+                .GetField("mStatusObservers", BindingFlags.NonPublic | BindingFlags.Instance)
+                .GetValue(GiftVideoAdsHelper.Instance)).Where(o => o.Target == IdleXAdsShowController.Instance).ToList();
 
         /// <summary>Floor 1 bought and one round of goods up to the market; returns what was produced.</summary>
         private static double SellOneRound()
@@ -76,8 +86,15 @@ namespace IdleX.Tests
             Tap("BoostTog");
             Tap("IdleXBoostView/WatchBtn");
             Assert.NotNull(IdleXView.IdleXWindowManager.GetView("MessageView/IdleXGameLoadingView"));
+            // The network reports "not ready" while the player waits: still one wait, one observer.
+            foreach (var observer in VideoObservers().ToArray())
+            {
+                observer("global", false);
+            }
+            Assert.Single(VideoObservers());
 
             EngineLoop.Run(5);
+            Assert.Empty(VideoObservers());
             Assert.Equal("No video available.", TextAt("IdleXBoostView/IdleXLabelTipsView(Clone)/Tips"));
             Assert.Null(IdleXView.IdleXWindowManager.GetView("MessageView/IdleXGameLoadingView"));
             Assert.Equal(0, Common.GetCurrentBaseData().BoostTime);

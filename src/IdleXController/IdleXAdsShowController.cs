@@ -76,10 +76,11 @@ namespace IdleXController
 		{
 			GiftVideoAdsHelper.Instance.AddVideoStatusUpdatingObserver(OnVideoStatusChanged);
 			IdleXMessageBoxManager.ShowLoadingView();
-			// After 5 seconds without a ready video, the callback receives (false, false), meaning
-			// no video was played.
+			// After 5 seconds without a ready video, the observer is removed and the callback
+			// receives (false, false), meaning no video was played.
 			mLoadingCoroutine = MonoSingleton<IdleXGameDataController>.Instance.StartCoroutine(GameUtil.CoroutineUtil.DelayAction(5f, delegate
 			{
+				GiftVideoAdsHelper.Instance.RemoveVideoStatusUpdatingObserver(OnVideoStatusChanged);
 				IdleXMessageBoxManager.CloseLoadingView();
 				IdleXMessageBoxManager.ShowLabelTips("No video available.", m_TransParent, 1f);
 				mLoadingCoroutine = null;
@@ -110,7 +111,7 @@ namespace IdleXController
 			{
 				PlayVideo();
 			}
-			else
+			else if (mLoadingCoroutine == null)
 			{
 				ShowLoading();
 			}

@@ -128,9 +128,9 @@ namespace IdleXGameData
 			}
 			if (layer == 1 && level <= 10)
 			{
-				// On layer 1, levels up to 10 use a quadratic ramp, for example difficulty 4 gives
-				// 3/9*3+1 = 2.
-				return (difficulty - 1.0) / 9.0 * (difficulty - 1.0) + 1.0;
+				// On layer 1, levels 1 to 10 ramp from 1 up to the difficulty, for example difficulty
+				// 4 at level 4 gives 3/9*3+1 = 2.
+				return (difficulty - 1.0) / 9.0 * (double)(level - 1) + 1.0;
 			}
 			return difficulty;
 		}

@@ -17,11 +17,11 @@ namespace IdleXModel
         }
 
         /// <summary>
-        /// The factor is cut to an int, so 1.5 becomes 1.
+        /// The skill's own factor, fractions kept: 1.5 stays 1.5.
         /// </summary>
         public override float GetFactor()
         {
-            return (int)SkillBaseData.Factor;
+            return SkillBaseData.Factor;
         }
     }
 }
