@@ -78,7 +78,7 @@ public class ButtonAnimation : MonoBehaviour, IPointerDownHandler, IPointerUpHan
 
         //离开动画序列
         mExitTween = mExitTween = DOTween.Sequence()
-                            .Append(ScaleTransform.DOScale(UpScale , UpDuration).SetEase(EaseType))
+                            .Append(ScaleTransform.DOScale(Vector3.Scale(UpScale, mStartScale), UpDuration).SetEase(EaseType))
                                 .Append(ScaleTransform.DOScale(mStartScale, UpDuration).SetEase(EaseType));
 
         // Cleared so a following PointerUp does not play the bounce a second time.
@@ -98,7 +98,7 @@ public class ButtonAnimation : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         KillAllTweener();
 
         mUpTween = mUpTween = DOTween.Sequence()
-                        .Append(ScaleTransform.DOScale(UpScale, UpDuration).SetEase(EaseType))
+                        .Append(ScaleTransform.DOScale(Vector3.Scale(UpScale, mStartScale), UpDuration).SetEase(EaseType))
                         .Append(ScaleTransform.DOScale(mStartScale, UpDuration).SetEase(EaseType));
 
         // Cleared so a later PointerExit does not replay the bounce.

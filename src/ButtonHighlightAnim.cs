@@ -43,6 +43,7 @@ public class ButtonHighlightAnim : MonoBehaviour
             .Append(m_Img.DOFade(0, 0.5f).SetEase(Ease.OutCubic))
             .AppendInterval(0.4f)
             .SetLoops(2)
+            .SetTarget(m_RT)
             .OnComplete(() =>
             {
                 Destroy(gameObject);

@@ -43,6 +43,7 @@ public class IdleXMainBottomView : MonoBehaviour
     private HorizontalLayoutGroup horizontalLayoutGroup;
 
     private IdleXGuideIcon m_StoreGuideIcon;       //商店
+    private IdleXGuideIcon m_PropGuideIcon;        //道具
     private IdleXGuideIcon m_BoostGuideIcon;       //广告
     
     private IdleXModel.IdleXBaseData mIdleXBaseData;//当前使用的世界数据
@@ -488,9 +489,9 @@ public class IdleXMainBottomView : MonoBehaviour
     }
     void ShowPropGuide()
     {
-        m_StoreGuideIcon = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon")).GetComponent<IdleXGuideIcon>();
-        m_StoreGuideIcon.Init(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_PROP,m_PropsTog.GetComponent<RectTransform>());
-        m_StoreGuideIcon.transform.localPosition = GUIDEICONPOS;
+        m_PropGuideIcon = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon")).GetComponent<IdleXGuideIcon>();
+        m_PropGuideIcon.Init(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_PROP,m_PropsTog.GetComponent<RectTransform>());
+        m_PropGuideIcon.transform.localPosition = GUIDEICONPOS;
         Messenger.AddListener(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_PROP,OnFirstClickProp);
     }
 
@@ -518,10 +519,10 @@ public class IdleXMainBottomView : MonoBehaviour
     
     private void OnFirstClickProp()
     {
-        if (m_StoreGuideIcon)
+        if (m_PropGuideIcon)
         {
-            m_StoreGuideIcon.SetComplete();
-            m_StoreGuideIcon = null;
+            m_PropGuideIcon.SetComplete();
+            m_PropGuideIcon = null;
         }  
         Messenger.RemoveListener(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_PROP,OnFirstClickProp);
     }

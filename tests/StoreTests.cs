@@ -1,3 +1,4 @@
+using System.Linq;
 using GiftUnityIAP;
 using IdleXGameData;
 using IdleXModel;
@@ -18,16 +19,21 @@ namespace IdleX.Tests
 
         private static IdleXUserCommonDataModel Common => IdleXUserDataController.Instance.GetUserCommonData();
 
-        /// <summary>A game where the 2nd business was bought (store, props and shortcuts open); the store guide as given.</summary>
-        private void StartWithStore(GuideState storeGuide = GuideState.Complete)
+        /// <summary>A game where the 2nd business was bought (store, props and shortcuts open); the store and props guides as given.</summary>
+        private void StartWithStore(GuideState storeGuide = GuideState.Complete, GuideState propGuide = GuideState.NotStart)
         {
             StartGame();
             Common.GuideOnceDataModel.SetGuidState(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_WORKER_UNLOCK_TO_TWO, GuideState.Complete);
             Common.GuideOnceDataModel.SetGuidState(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_STORE, storeGuide);
+            Common.GuideOnceDataModel.SetGuidState(IDLEX_GUIDE_ONCE_KEY.IDLEX_GUIDE_ONCE_KEY_FIRST_CLICK_PROP, propGuide);
             EngineLoop.Quit();
             Restart();
             StartGame();
         }
+
+        /// <summary>The keys of the hints on the bottom tabs.</summary>
+        private static string[] Hints() => EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<IdleXGuideIcon>())
+            .Select(i => i.GuideItemKey.Replace("IDLEX_GUIDE_ONCE_KEY_", "")).Where(k => k.StartsWith("FIRST_CLICK_")).OrderBy(k => k).ToArray();
 
         [Fact]
         public void InstantCashIsBoughtForDiamondsAndTooFewDiamondsLeadToTheDiamonds()
@@ -144,6 +150,17 @@ namespace IdleX.Tests
             Tap("IdleXBoostOverview/m_BackBtn");
             EngineLoop.Step();
             Assert.NotNull(IdleXWindowManager.GetView("PropsView/IdleXPropsView"));
+        }
+
+        [Fact]
+        public void TheStoreAndPropsHintsShownTogetherEachGoWithATapOnTheirOwnTab()
+        {
+            StartWithStore(GuideState.Guiding, GuideState.Guiding);
+            Assert.Equal(new[] { "FIRST_CLICK_PROP", "FIRST_CLICK_STORE" }, Hints());
+            Tap("StoreTog");
+            Assert.Equal(new[] { "FIRST_CLICK_PROP" }, Hints());
+            Tap("PropsTog");
+            Assert.Empty(Hints());
         }
 
         [Fact]

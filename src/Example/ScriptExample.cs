@@ -28,7 +28,7 @@ using UnityEngine.UI;
         public Button _BtnClaim;                        //领取按钮
 
         //私有组件
-        private Button m_BtnCancel;                     //取消按钮
+        [SerializeField] private Button m_BtnCancel;    //取消按钮
 
     #region 생체 주기 함수
         private void Awake()

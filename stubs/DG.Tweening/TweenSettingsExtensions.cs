@@ -50,6 +50,13 @@ namespace DG.Tweening
             return t;
         }
 
+        /// <summary>Sets the object that DOTween.Kill finds the tween by.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
+            return t;
+        }
+
         /// <summary>Sets the callback called when the tween completes.</summary>
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
