@@ -306,12 +306,14 @@ namespace IdleXView
         /// </summary>
         private void OnCashChanged()
         {
-            // The max count depends on current cash, so it is rebuilt from zero. Fixed steps keep
-            // their cost and only need the button and texts refreshed.
+            // The max count depends on current cash, so it is rebuilt from zero with its boost
+            // preview. Fixed steps keep their cost and only need the button and texts refreshed.
             if (mIdleXUpgradeLevelType == IdleXUpgradeLevelType.LVMAX)
             {
                 mUpgradeLevelNum = 0;
                 CalculateCost();
+                CalculateNextBoost();
+                RefreshSuperCashProgressView();
             }
             InitUpgradeButtonStatus();
             InitViewValue();

@@ -257,8 +257,8 @@ namespace IdleXView
 
         /// <summary>
         /// In LVMAX mode the affordable count depends on cash, so the count is reset to 0 and
-        /// recomputed. Other modes keep their fixed count and only update the button state and
-        /// texts.
+        /// recomputed with its boost preview. Other modes keep their fixed count and only update
+        /// the button state and texts.
         /// </summary>
         private void OnCashChanged()
         {
@@ -266,6 +266,8 @@ namespace IdleXView
             {
                 mUpgradeLevelNum = 0;
                 CalculateCost();
+                CalculateNextBoost();
+                RefreshSuperCashProgressView();
             }
 
             InitUpgradeButtonStatus();

@@ -51,6 +51,10 @@ namespace IdleXView
                 GameUtil.Messenger.RemoveListener("IDLEX_GUIDE_KEY_WORKER_FIRST_LEVELUP_TO_TEN", OnShowUpgrade);
             }
             IdleXUserDataController.Instance.OnCashChanged -= RefreshUpgradeImg;
+            if (mArrowAniSeq != null)
+            {
+                mArrowAniSeq.Kill();
+            }
         }
 
         /// <summary>

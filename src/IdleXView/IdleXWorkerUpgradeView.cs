@@ -299,12 +299,14 @@ namespace IdleXView
 
         void OnCashChanged()
         {
-            // Only LVMAX depends on cash, so only that mode recomputes its level count and cost.
-            // The fixed modes keep their cost and only re-check affordability.
+            // Only LVMAX depends on cash, so only that mode recomputes its level count, cost and
+            // boost preview. The fixed modes keep their cost and only re-check affordability.
             if (mIdleXUpgradeLevelType == IdleXUpgradeLevelType.LVMAX)
             {
                 mUpgradeLevelNum = 0;
                 this.CalculateCost();
+                this.CalculateNextBoost();
+                this.RefreshSuperCashProgressView();
             }
 
             this.InitUpgradeButtonStatus();
