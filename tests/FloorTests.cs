@@ -211,6 +211,9 @@ namespace IdleX.Tests
             User.ChangeCash(true, 101);
             Tap(Floor(2) + Buy);
             Assert.Equal(100, Cash);
+            // Cash that comes in while the panel slides away does not offer the floor again.
+            User.ChangeCash(true, 1);
+            Assert.False(On(Floor(2) + Buy));
             EngineLoop.Run(3);
             Assert.Equal("Lv.1", TextAt(Floor(2) + "UpgradeButton/m_TxtUpgrade"));
 

@@ -264,6 +264,36 @@ namespace IdleX.Tests
         }
 
         [Fact]
+        public void AMarketSkillStartedWhileAShopperLeavesEndsThatVisitOnce()
+        {
+            PlayToManagers();
+            IdleXUserDataController.Instance.ChangeCash(true, 1000);
+            HireFrom(MarketManager);
+            IdleXView.IdleXCustomer leaving = null;
+            while (leaving == null)
+            {
+                EngineLoop.Step();
+                leaving = EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<IdleXView.IdleXCustomer>())
+                    .FirstOrDefault(c => c.State == IdleXView.IdleXCustomer.CustomerState.GetOut);
+            }
+            Tap("CustomerSkillButton/CustomerSkillBtn");
+            Assert.True(Managers.AssignCustomerManagerData.isSkillOn);
+
+            // The shopper walks out once, then comes back for one new visit.
+            int visits = 0;
+            for (int frame = 0; frame < 150; frame++)
+            {
+                var before = leaving.State;
+                EngineLoop.Step();
+                if (leaving.State == IdleXView.IdleXCustomer.CustomerState.WaitDoor && before != leaving.State)
+                {
+                    visits++;
+                }
+            }
+            Assert.Equal(1, visits);
+        }
+
+        [Fact]
         public void ManagersTabShowsEachStageIncomeAndSkill()
         {
             PlayToManagers();

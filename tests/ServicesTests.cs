@@ -121,6 +121,8 @@ namespace IdleX.Tests
             EngineLoop.Step();
             Tap("IdleXBoughtOrUseView/m_ClaimBtn");
             Assert.Equal("Get X5", TextAt("IdleXBoughtOrUseView/m_DescriptionText"));
+            Sprite bonus = IdleXView.IdleXWindowManager.GetView("StoreView/IdleXBoughtOrUseView").transform.Find("m_IconImg").GetComponent<UnityEngine.UI.Image>().sprite;
+            Assert.Same(IdleXPropsSystemController.Instance.GetStorePropIcon(TypeOfProp.X5, 3600), bonus);
             Tap(DiamondPack);
             Assert.Equal(160, Common.SuperCash);
             Assert.Equal(1, Common.UserPropModel.AllNoUsedProps[TypeOfProp.X5][3600]);

@@ -542,7 +542,8 @@ namespace IdleXView
                 duration = 0;
             }
 
-            // The walk is started on every call, so a restart only re-times it.
+            // A restart kills the running walk first, so only the re-timed walk ends the visit.
+            mSenquence?.Kill();
             mSenquence = Move(CUSTOMER_GET_OUT_POSTION, duration, () =>
             {
                 mSkeletonGraphic.AnimationState.SetAnimation(0, WalkAnims[m_CurCustomerIndex], true).timeScale = mWalkAnimRate;

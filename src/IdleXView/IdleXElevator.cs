@@ -139,12 +139,12 @@ namespace IdleXView
         void GoToDown(System.Action afterFinished)
         {
             IsWorking = true;
-            CurrentFloorIndex++;
             if (_PickUpPlaceList.Count <= 0)
             {
                 IsWorking = false;
                 return;
             }
+            CurrentFloorIndex++;
             IdleXGoodsStoragePlace pickUpPlace = _PickUpPlaceList[CurrentFloorIndex];
             Vector3 targetPoint = new Vector3(-408, mEachFloorPosY[CurrentFloorIndex], 0);
 

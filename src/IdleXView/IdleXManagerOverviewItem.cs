@@ -45,8 +45,8 @@ namespace IdleXView
         public double WorkerTotal = 0;
 
         /// <summary>
-        /// Can be called again on a reused row; the old manager's skill-tick handler is detached
-        /// first so two managers never drive one row. A null manager leaves level, skill icon and
+        /// Can be called again on a reused row; the old manager's skill-tick and income handlers
+        /// are detached first so two managers never drive one row. A null manager leaves level, skill icon and
         /// skill panel in their prefab state.
         /// </summary>
         public void InitView(IdleXManagerData managerData, ManagerType managerType,int layer = 1)
@@ -58,6 +58,7 @@ namespace IdleXView
             if(mCurrentManagerData != null)
             {
                 mCurrentManagerData.OnSkillCoroutineAction -= OnSkillCoroutineAction;
+                mCurrentManagerData.OnSkillEffectChange -= RefreshTotalCreate;
             }
             mCurrentManagerData = managerData;
             InitTypeText();

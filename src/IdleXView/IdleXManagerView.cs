@@ -217,8 +217,8 @@ namespace IdleXView
         }
 
         /// <summary>
-        /// Selects the tab matching the new manager's skill. An id not in mManagerEffectIDs gives
-        /// index -1, so the call would fail with an out-of-range child.
+        /// Selects the tab matching the new manager's skill. An id not in mManagerEffectIDs selects
+        /// the catch-all tab that follows the id tabs.
         /// </summary>
         private void ProcessHiredManagerShow()
         {
@@ -226,7 +226,7 @@ namespace IdleXView
             {
                 mHiredManagerData = mManagerDataList[mInsertIndex];
                 mInsertIndex = -1;
-                var index = mManagerEffectIDs.IndexOf(mHiredManagerData.SkillEffectId);
+                var index = mManagerEffectIDs.Contains(mHiredManagerData.SkillEffectId) ? mManagerEffectIDs.IndexOf(mHiredManagerData.SkillEffectId) : mManagerEffectIDs.Count;
                 if (m_TGManagerEffect.gameObject.activeSelf)
                 {
                     m_TGManagerEffect.transform.GetChild(index).GetComponent<Toggle>().isOn = true;

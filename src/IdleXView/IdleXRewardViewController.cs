@@ -31,9 +31,8 @@ namespace IdleXView
         {
             var view = IdleXWindowManager.ShowPopupView("StoreView/IdleXBoughtOrUseView").GetComponent<IdleXBoughtOrUseView>();
             view.SetTitle("Bonus Item");
+            view.SetImage(icon);
             view.SetParticle(TypeOfParticle.Prop);
-            // The icon parameter is never applied here, so this popup keeps whatever image the
-            // prefab already has.
             view.SetDescriptionText($"Get {type}");
         }
 

@@ -188,10 +188,11 @@ namespace IdleXView
 				m_GuideIcon.SetComplete();
 				m_GuideIcon = null;
 			}
-			// Both buttons are disabled first so a second click during the animation cannot buy
-			// this floor again.
+			// Both buttons are disabled first, and cash changes no longer turn the cash button on,
+			// so a second click during the animation cannot buy this floor again.
 			m_UnlockWithCashBtn.interactable = false;
 			m_UnlocWithSuperCashkBtn.interactable = false;
+			Singleton<IdleXUserDataController>.Instance.OnCashChanged -= OnCashChanged;
 			bool sendUnlockPrestigeMessage = false;
 			bool sendUnlockOnceMessage = false;
 			if (CurFloorIndex == 1)
