@@ -58,6 +58,13 @@ namespace IdleX.Tests
             StartGame();
             Data.ChangeCash(true, 1.2e6);
             UnlockFloors(5);
+            // Managers whose skills still run when the play screen goes.
+            HireManagers();
+            var managers = Data.GetUserData().ManagerDataModel;
+            IdleXManagerData[] running = { managers.AssignWorkerManagerDataList[0], managers.AssignElevatorManagerData, managers.AssignCustomerManagerData };
+            Tap(Floor(0) + "SkillButton/SkillBtn");
+            Tap("ElevatorSkillButton/ElevatorSkillBtn");
+            Tap("CustomerSkillButton/CustomerSkillBtn");
             double cash = PlayerCash;
 
             Tap(PrestigeWidget);
@@ -71,6 +78,9 @@ namespace IdleX.Tests
             Assert.Equal(50, Common.SuperCash);
             Assert.Equal(cash - 1e6, PlayerCash);
             Assert.Empty(Data.GetUserData().WorkerDataModle.WorkerDataList);
+            // The views that went with the old screen no longer hear those skills.
+            var skillChange = typeof(IdleXManagerData).GetField("OnSkillEffectChange", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            Assert.All(running, m => Assert.Null(skillChange.GetValue(m)));
             Assert.NotNull(TextAt(Floor(0) + "LockView/UnlockBtns/UnlockWithCashBtn/UnlockWithCashNumText"));
             Assert.Equal("Market Prestige Successful!", TextAt(Reward + "m_TitleText"));
             Assert.Equal("2x", TextAt(Reward + "Prestige/PrestigeIncome"));

@@ -70,7 +70,7 @@ namespace IdleXView
         /// </summary>
         protected Sequence AnimateLoadingOrUnloading(double loadTime, System.Action afterFinished, float startValue = 0f, System.Action onUpdate = null)
         {
-            var startScaleValue = new Vector2(startValue, 1f);
+            var startScaleValue = new Vector3(startValue, 1f, 1f);
 
             if (loadTime > 0)
             {

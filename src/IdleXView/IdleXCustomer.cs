@@ -139,7 +139,7 @@ namespace IdleXView
                     else
                     {
                         var tempRect = _CustomerView.WaitingQueue.Last();
-                        GoToTail(new Vector2(tempRect.localPosition.x + tempRect.rect.width, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
+                        GoToTail(new Vector2(tempRect.localPosition.x - (tempRect.rect.width + m_RectTransform.rect.width) / 2f, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
                     }
                 }
             }

@@ -21,6 +21,7 @@ namespace IdleXView
         private const float DOOR_CLOSE_POSX = 66;
         private const float DOOR_OPEN_POSX = 195;
         private bool mIsSetManager;
+        private IdleXManagerData mManagerData;
 
         [SerializeField] private Button m_WorkingBtn;
         
@@ -82,6 +83,10 @@ namespace IdleXView
            Singleton<IdleXUserDataController>.Instance.OnCustomerUpgrade -= OnLevelUp;
            Singleton<IdleXUserDataController>.Instance.OnCustomerManagerChanged -= OnCustomerManagerChanged;
            GameUtil.Messenger.RemoveListener("IDLEX_GUIDE_KEY_ELEVATOR_FIRST_FINISH", ElevatorFirstFinish);
+           if (mManagerData != null)
+           {
+               mManagerData.OnSkillEffectChange -= OnLevelUp;
+           }
        }
    #endregion
 
@@ -119,6 +124,7 @@ namespace IdleXView
             if (m_IsOpening)
                 return;
             KillDoorTweener();
+            m_IsOpening = true;
             // Scales the duration by the distance left to travel. With the door at 130 and time
             // 0.5, (195 - 130) / 129 * 0.5 gives about 0.25 s. A door already open gives 0.
             time = (DOOR_OPEN_POSX - m_TransDoorRight.localPosition.x) / 129 * time;
@@ -248,7 +254,8 @@ namespace IdleXView
             if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData != null)
             {
                 // This subscribes again each time a manager is assigned.
-                Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData.OnSkillEffectChange += OnLevelUp;//有管理器掉了技能也要改变
+                mManagerData = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData;
+                mManagerData.OnSkillEffectChange += OnLevelUp;//有管理器掉了技能也要改变
                 mIsSetManager = true;
                 for (int i = 0; i < mCustomersList.Count; i++)
                 {
@@ -293,7 +300,7 @@ namespace IdleXView
         /// <param name="startValue"></param>
         public Sequence ShowLoadingProgress(float time, Action afterFinished,float startValue = 0)
         {
-            Vector2 temp = new Vector3(startValue, 1, 1);
+            Vector3 temp = new Vector3(startValue, 1, 1);
             if (m_progressObj.activeInHierarchy)
             {
                 m_progressTra.DOKill();

@@ -28,6 +28,7 @@ namespace IdleXView
         private RectTransform m_GuideContainerTra;
 
         private IdleXGuideIcon m_GuideIcon;
+        private IdleXManagerData mManagerData;
 
         public void InitElevator()
         {
@@ -86,6 +87,10 @@ namespace IdleXView
             Singleton<IdleXUserDataController>.Instance.OnElevatorManagerChanged -= OnElevatorManagerChanged;
 
             Messenger.RemoveListener("IDLEX_GUIDE_KEY_WORKER_FIRST_FINISH", WorkerFirstFinish);
+            if (mManagerData != null)
+            {
+                mManagerData.OnSkillEffectChange -= OnLevelUp;
+            }
         }
 
         private void OnLevelUp()
@@ -132,7 +137,8 @@ namespace IdleXView
             {
                 // Subscribes on every call with a manager, so repeated calls add the same handler
                 // again and OnLevelUp then runs once per subscription.
-                Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData.OnSkillEffectChange += OnLevelUp;
+                mManagerData = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData;
+                mManagerData.OnSkillEffectChange += OnLevelUp;
                 m_Elevator.IsAuto = true;
                 if (!m_Elevator.IsWorking)
                 {

@@ -46,8 +46,8 @@ namespace IdleXView
 
         /// <summary>
         /// Can be called again on a reused row; the old manager's skill-tick and income handlers
-        /// are detached first so two managers never drive one row. A null manager leaves level, skill icon and
-        /// skill panel in their prefab state.
+        /// are detached first so two managers never drive one row. A null manager hides level,
+        /// skill icon and skill panel, as in the prefab.
         /// </summary>
         public void InitView(IdleXManagerData managerData, ManagerType managerType,int layer = 1)
         {
@@ -70,6 +70,12 @@ namespace IdleXView
                 m_ImgSkill.gameObject.SetActive(true);
                 m_GOSkill.gameObject.SetActive(true);
                 RefreshUI();
+            }
+            else
+            {
+                m_TxtLevel.gameObject.SetActive(false);
+                m_ImgSkill.gameObject.SetActive(false);
+                m_GOSkill.gameObject.SetActive(false);
             }
         }
 

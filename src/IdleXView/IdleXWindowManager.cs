@@ -66,8 +66,8 @@ namespace IdleXView
         }
 
         /// <summary>
-        /// When the view has several close tweens, the callback runs once per tween. That means the
-        /// view is closed, and closeAction invoked, more than once.
+        /// When the view has several close tweens, it is closed, and closeAction invoked, once,
+        /// after the last of them ends.
         /// </summary>
         public static void CloseView(string viewName, Action closeAction = null)
         {
@@ -79,10 +79,15 @@ namespace IdleXView
                 var tweens = viewObj.GetComponentsInChildren<UIDOTween>();
                 if (tweens != null && tweens.Length > 0)
                 {
+                    int left = tweens.Length;
                     foreach (var t in tweens)
                     {
                         t.DoCloseTween(() =>
                         {
+                            if (--left > 0)
+                            {
+                                return;
+                            }
                             WindowManager.CloseView(viewName);
                             if (closeAction != null)
                             {
@@ -112,10 +117,15 @@ namespace IdleXView
             var tweens = go.GetComponentsInChildren<UIDOTween>();
             if (tweens != null && tweens.Length > 0)
             {
+                int left = tweens.Length;
                 foreach (var t in tweens)
                 {
                     t.DoCloseTween(() =>
                     {
+                        if (--left > 0)
+                        {
+                            return;
+                        }
                         WindowManager.CloseView(go);
                     });
                 }

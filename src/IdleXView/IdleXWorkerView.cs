@@ -58,6 +58,8 @@ namespace IdleXView
         public IdleXWorkerLockView _WorkerLockView;
 
         private bool mIsSetManager = false;
+        private IdleXManagerData mManagerData;
+        private Coroutine mAutoWorkingCoroutine;
         private IdleXGuideIcon m_GuideIcon;
 
         /// <summary>
@@ -151,6 +153,10 @@ namespace IdleXView
             if (CurFloorIndex == 0)
             {
                 Messenger.RemoveListener("IDLEX_GUIDE_KEY_WORKER_FIRST_LEVELUP_TO_TEN", OnFirstUplevelToTen);
+            }
+            if (mManagerData != null)
+            {
+                mManagerData.OnSkillEffectChange -= OnSkillEffectChange;
             }
         }
 
@@ -325,10 +331,15 @@ namespace IdleXView
             // clears the auto flags.
             if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignWorkerManagerDataList[CurFloorIndex] != null)
             {
-                Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignWorkerManagerDataList[CurFloorIndex].OnSkillEffectChange += OnSkillEffectChange;
+                mManagerData = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignWorkerManagerDataList[CurFloorIndex];
+                mManagerData.OnSkillEffectChange += OnSkillEffectChange;
                 mIsSetManager = true;
 
-                StartCoroutine(DoAutoWorking());
+                if (mAutoWorkingCoroutine != null)
+                {
+                    StopCoroutine(mAutoWorkingCoroutine);
+                }
+                mAutoWorkingCoroutine = StartCoroutine(DoAutoWorking());
             }
             else
             {
@@ -407,7 +418,7 @@ namespace IdleXView
                 {
                     if (!mIsSetManager)
                     {
-                        StopCoroutine(DoAutoWorking());
+                        yield break;
                     }
                     yield return null;
                 }
