@@ -32,6 +32,10 @@ namespace IdleX.Tests
         /// <summary>Whether the button at the path is on screen and can be pressed.</summary>
         private static bool On(string path) => TextScreen.Dump().Contains(path + " [button]\n");
 
+        /// <summary>Whether the HUD upgrade button shows its arrow (the first of that name: floor 1's for a floor).</summary>
+        private static bool ArrowUp(string hud) => EngineLoop.Roots.SelectMany(r => r.GetComponentsInChildren<IdleXUpgradeButton>())
+            .First(b => b.name == hud.Split('/').Last()).transform.Find("m_ImgUpgrade").gameObject.activeSelf;
+
         /// <summary>A tap that checks the cash taken is the price the popup showed.</summary>
         private static void PayShown(string view)
         {
@@ -157,6 +161,8 @@ namespace IdleX.Tests
             Tap(view + "UpMax");
             Assert.Equal("Level up x1", TextAt(view + "LevelUpNum"));
             PayShown(view);
+            // Without the cash for the last level, the HUD button shows no arrow.
+            Assert.False(ArrowUp(hud));
             User.ChangeCash(true, 1e12);
             // Opened again past the last boost level but one, x50 still goes to the top.
             Tap(view + "BackBtn");
