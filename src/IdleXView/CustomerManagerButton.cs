@@ -27,7 +27,7 @@ namespace IdleXView
             IdleXUserDataController.Instance.OnCustomerManagerChanged -= OnCustomerManagerChanged;
         }
 
-        void OnCustomerManagerChanged(int oldLevel, int newLevel)
+        void OnCustomerManagerChanged(int addIndex, int removeIndex)
         {
             InitManagerImage();
         }

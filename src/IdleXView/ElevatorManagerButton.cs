@@ -24,7 +24,7 @@ namespace IdleXView
             Singleton<IdleXUserDataController>.Instance.OnElevatorManagerChanged -= this.OnElevatorManagerChanged;
         }
 
-        private void OnElevatorManagerChanged(int i,int j)
+        private void OnElevatorManagerChanged(int addIndex,int removeIndex)
         {
             InitManagerImage();
         }

@@ -249,7 +249,7 @@ namespace IdleXView
         }
 
         //管理器相关
-        void OnCustomerManagerChanged(int index , int removeIndex)
+        void OnCustomerManagerChanged(int addIndex , int removeIndex)
         {
             if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData != null)
             {

@@ -131,7 +131,7 @@ namespace IdleXView
         /// The two indexes are unused here; the handler only checks whether an elevator manager is
         /// assigned now.
         /// </summary>
-        private void OnElevatorManagerChanged(int index, int removeIndex)
+        private void OnElevatorManagerChanged(int addIndex, int removeIndex)
         {
             if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData != null)
             {
