@@ -57,15 +57,15 @@ namespace IdleXView
 
         void InitData()
         {
-            var num = 8;
-            if (num > 1)
+            var lineCount = 8;
+            if (lineCount > 1)
             {
-                for (int i = 0; i < num - 1; i++)
+                for (int i = 0; i < lineCount - 1; i++)
                 {
                     Instantiate(m_ObjLinePrefab, m_HorizontalLayoutGroupLine.transform);
                 }
                 var padding = m_HorizontalLayoutGroupLine.padding;
-                padding.left = (int)((m_HorizontalLayoutGroupLine.GetComponent<RectTransform>().rect.width - m_ObjLinePrefab.GetComponent<RectTransform>().rect.width * (num - 1)) / num);
+                padding.left = (int)((m_HorizontalLayoutGroupLine.GetComponent<RectTransform>().rect.width - m_ObjLinePrefab.GetComponent<RectTransform>().rect.width * (lineCount - 1)) / lineCount);
                 m_HorizontalLayoutGroupLine.padding = padding;
             }
             var commonData = Singleton<IdleXUserDataController>.Instance.GetUserCommonData();
@@ -118,31 +118,31 @@ namespace IdleXView
                 }
                 Singleton<IdleXXiBehaviorTrackHelper>.Instance.TrackBaseEvent("play_adboost");
                 var datas = MonoSingleton<IdleXGameDataController>.Instance.GetIdleXIdentifierDataList(mIdleXBaseData.AreaIndex);
-                var areaData = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList;
-                List<IdleXBaseData> baseData = new List<IdleXBaseData>();
-                foreach (var item in areaData)
+                var allBaseData = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList;
+                List<IdleXBaseData> areaBaseData = new List<IdleXBaseData>();
+                foreach (var item in allBaseData)
                 {
                     if (item.Value.AreaIndex == mIdleXBaseData.AreaIndex)
                     {
-                        baseData.Add(item.Value);
+                        areaBaseData.Add(item.Value);
                     }
                 }
 
-                if (datas.Count <= baseData.Count)
+                if (datas.Count <= areaBaseData.Count)
                 {
-                    for (int i = 0; i < baseData.Count; i++)
+                    for (int i = 0; i < areaBaseData.Count; i++)
                     {
-                        var _data = baseData[i];
-                        var time = _data.BoostTime + ONECE_BOOST_TIME;
+                        var baseData = areaBaseData[i];
+                        var time = baseData.BoostTime + ONECE_BOOST_TIME;
 
                         if (time < 0)
-                            _data.BoostTime = 0;
+                            baseData.BoostTime = 0;
                         else if (time > MAX_BOOST_TIME)
-                            _data.BoostTime = MAX_BOOST_TIME;
+                            baseData.BoostTime = MAX_BOOST_TIME;
                         else
-                            _data.BoostTime = time;
+                            baseData.BoostTime = time;
 
-                        _data.StartBoost(MonoSingleton<IdleXGameDataController>.Instance);
+                        baseData.StartBoost(MonoSingleton<IdleXGameDataController>.Instance);
                     }
                 }
                 else
@@ -165,27 +165,27 @@ namespace IdleXView
 
         private string GetFormatTime(float time)
         {
-            int t = (int)time;
+            int seconds = (int)time;
 
-            int[] temp = new int[4];
-            temp[0] = (t / 86400);
-            temp[1] = (t / 3600 % 24);
-            temp[2] = (t / 60 % 60);
-            temp[3] = (t % 60);
+            int[] timeParts = new int[4];
+            timeParts[0] = (seconds / 86400);
+            timeParts[1] = (seconds / 3600 % 24);
+            timeParts[2] = (seconds / 60 % 60);
+            timeParts[3] = (seconds % 60);
 
             string rStr = string.Empty;
             for (int i = 0; i < 4; i++)
             {
-                if (t >= 86400 && i == 3)
+                if (seconds >= 86400 && i == 3)
                     continue;
 
                 if (!string.IsNullOrEmpty(rStr))
                 {
-                    rStr += " " + temp[i].ToString() + mUnits[i];
+                    rStr += " " + timeParts[i].ToString() + mUnits[i];
                 }
-                else if (temp[i] > 0)
+                else if (timeParts[i] > 0)
                 {
-                    rStr += temp[i].ToString() + mUnits[i];
+                    rStr += timeParts[i].ToString() + mUnits[i];
                 }
             }
             return rStr;
