@@ -103,8 +103,8 @@ namespace IdleXView
             // carries goods, is not already queued, and the sender is not placed after it.
             if ((State == CustomerState.GoToTail || State == CustomerState.GoToAccount) && CurrentAmountCarried > 0 && rectTrans.GetSiblingIndex() <= transform.GetSiblingIndex() && !_CustomerView.WaitingQueue.Contains(m_RectTransform))
             {
-                var tempRect = _CustomerView.WaitingQueue.Last();
-                GoToTail(new Vector2(tempRect.localPosition.x - (tempRect.rect.width + m_RectTransform.rect.width) / 2f, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
+                var lastInLine = _CustomerView.WaitingQueue.Last();
+                GoToTail(new Vector2(lastInLine.localPosition.x - (lastInLine.rect.width + m_RectTransform.rect.width) / 2f, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
             }
         }
 
@@ -138,8 +138,8 @@ namespace IdleXView
                     }
                     else
                     {
-                        var tempRect = _CustomerView.WaitingQueue.Last();
-                        GoToTail(new Vector2(tempRect.localPosition.x - (tempRect.rect.width + m_RectTransform.rect.width) / 2f, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
+                        var lastInLine = _CustomerView.WaitingQueue.Last();
+                        GoToTail(new Vector2(lastInLine.localPosition.x - (lastInLine.rect.width + m_RectTransform.rect.width) / 2f, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
                     }
                 }
             }
@@ -254,7 +254,7 @@ namespace IdleXView
                 _CustomerView.WaitAction += WaitActionlistener;
                 _CustomerView.MoveAction += MoveActionlistener;
 
-                RectTransform temp = null;
+                RectTransform rightmost = null;
                 for (int i = 0; i < _CustomerBackContainer.childCount; i++)
                 {
                     RectTransform rect = _CustomerBackContainer.GetChild(i).GetComponent<RectTransform>();
@@ -262,21 +262,21 @@ namespace IdleXView
                     {
                         // Finds the rightmost active shopper in the back lane. If it overlaps the
                         // start point, the newcomer is pushed right by the missing half-widths.
-                        if (temp == null || rect.localPosition.x > temp.localPosition.x)
+                        if (rightmost == null || rect.localPosition.x > rightmost.localPosition.x)
                         {
-                            temp = rect;
+                            rightmost = rect;
                         }
                     }
                 }
                 gameObject.SetActive(true);
                 transform.SetParent(_CustomerBackContainer);
-                if (temp)
+                if (rightmost)
                 {
                     RectTransform rect = GetComponent<RectTransform>();
-                    float offset = CUSTOMER_START_POSTION.x - temp.localPosition.x;
-                    if (offset < (rect.rect.width + temp.rect.width) / 2f)
+                    float offset = CUSTOMER_START_POSTION.x - rightmost.localPosition.x;
+                    if (offset < (rect.rect.width + rightmost.rect.width) / 2f)
                     {
-                        transform.localPosition = new Vector2(CUSTOMER_START_POSTION.x + (rect.rect.width + temp.rect.width) / 2f - offset, CUSTOMER_START_POSTION.y);
+                        transform.localPosition = new Vector2(CUSTOMER_START_POSTION.x + (rect.rect.width + rightmost.rect.width) / 2f - offset, CUSTOMER_START_POSTION.y);
                     }
                     else
                     {
@@ -320,14 +320,14 @@ namespace IdleXView
 
             if (State != CustomerState.Shopping)
             {
-                var tempAmount = _PickUpPlace.CurrentAmount > Capacity ? Capacity : _PickUpPlace.CurrentAmount;
+                var amount = _PickUpPlace.CurrentAmount > Capacity ? Capacity : _PickUpPlace.CurrentAmount;
                 mSkeletonGraphic.AnimationState.SetEmptyAnimation(0, 0);
                 mCurrentStateValue = 0f;
                 // A fresh visit takes the smaller of the shelf stock and Capacity. An empty shelf
                 // gives zero and an instant finish.
-                duration = (float)(tempAmount / LoadAmountPerSecond);
+                duration = (float)(amount / LoadAmountPerSecond);
                 State = CustomerState.Shopping;
-                CurrentAmountCarried = tempAmount;
+                CurrentAmountCarried = amount;
             }
             else
             {
@@ -349,7 +349,7 @@ namespace IdleXView
                 // A scale of one faces right again for the front lane.
                 transform.localScale = Vector3.one;
 
-                RectTransform temp = null;
+                RectTransform leftmost = null;
                 for (int i = 0; i < _CustomerFrontContainer.childCount; i++)
                 {
                     RectTransform rect = _CustomerFrontContainer.GetChild(i).GetComponent<RectTransform>();
@@ -357,20 +357,20 @@ namespace IdleXView
                     {
                         // Finds the leftmost active shopper in the front lane. The newcomer is
                         // placed left of it if they would overlap.
-                        if (temp == null || rect.localPosition.x < temp.localPosition.x)
+                        if (leftmost == null || rect.localPosition.x < leftmost.localPosition.x)
                         {
-                            temp = rect;
+                            leftmost = rect;
                         }
                     }
                 }
                 transform.SetParent(_CustomerFrontContainer);
-                if (temp)
+                if (leftmost)
                 {
                     RectTransform rect = GetComponent<RectTransform>();
-                    float offset = temp.localPosition.x - CUSTOMER_MOVE_FRONT_POSTION.x;
-                    if (offset < (rect.rect.width + temp.rect.width) / 2f)
+                    float offset = leftmost.localPosition.x - CUSTOMER_MOVE_FRONT_POSTION.x;
+                    if (offset < (rect.rect.width + leftmost.rect.width) / 2f)
                     {
-                        transform.localPosition = new Vector2(CUSTOMER_MOVE_FRONT_POSTION.x - (rect.rect.width + temp.rect.width) / 2f + offset, CUSTOMER_MOVE_FRONT_POSTION.y);
+                        transform.localPosition = new Vector2(CUSTOMER_MOVE_FRONT_POSTION.x - (rect.rect.width + leftmost.rect.width) / 2f + offset, CUSTOMER_MOVE_FRONT_POSTION.y);
                     }
                     else
                     {
@@ -398,8 +398,8 @@ namespace IdleXView
                 // otherwise it goes straight to pay.
                 if (CurrentAmountCarried > 0 && _CustomerView.WaitingQueue.Count > 0)
                 {
-                    var tempRect = _CustomerView.WaitingQueue.Last();
-                    float offset = tempRect.localPosition.x - (tempRect.rect.width + m_RectTransform.rect.width) / 2f;
+                    var lastInLine = _CustomerView.WaitingQueue.Last();
+                    float offset = lastInLine.localPosition.x - (lastInLine.rect.width + m_RectTransform.rect.width) / 2f;
                     GoToTail(new Vector2(offset, CUSTOMER_SETTLE_ACCOUNT_POSTION.y));
                 }
                 else
