@@ -300,12 +300,12 @@ namespace IdleXView
         /// <param name="startValue"></param>
         public Sequence ShowLoadingProgress(float time, Action afterFinished,float startValue = 0)
         {
-            Vector3 temp = new Vector3(startValue, 1, 1);
+            Vector3 startScale = new Vector3(startValue, 1, 1);
             if (m_progressObj.activeInHierarchy)
             {
                 m_progressTra.DOKill();
             }
-            m_progressTra.localScale = temp;
+            m_progressTra.localScale = startScale;
             m_progressObj.gameObject.SetActive(true);
             return DOTween.Sequence()
                 .Append(m_progressTra.DOScale(Vector3.one, time).SetEase(Ease.Linear))
@@ -343,10 +343,10 @@ namespace IdleXView
         /// </summary>
         public void OnCustomerMove()
         {
-            RectTransform tempTrans = WaitingQueue.Dequeue();
+            RectTransform leavingTrans = WaitingQueue.Dequeue();
             if (MoveAction != null)
             {
-                MoveAction(tempTrans);
+                MoveAction(leavingTrans);
             }
         }
 
