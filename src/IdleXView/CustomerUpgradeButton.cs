@@ -80,9 +80,7 @@ namespace IdleXView
         {
             // Level n costs entry n-1 of the data list, scaled by the assigned manager and the
             // game difficulty.
-            var cost = IdleXGameDataController.Instance.GetGameData().CustomerDataList[level - 1].GetUpgradeCost(IdleXUserDataController.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData) * IdleXGameDataCalculater.GetDifficulty();
-
-            return cost;
+            return IdleXGameDataController.Instance.GetGameData().CustomerDataList[level - 1].GetUpgradeCost(IdleXUserDataController.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData) * IdleXGameDataCalculater.GetDifficulty();
         }
 
     }

@@ -80,7 +80,7 @@ namespace IdleXView
 
             // Runs on the fixed update step, so progress follows the physics tick and not the
             // frame rate.
-            var sequence = DOTween.Sequence().Append(m_progressTra.DOScale(Vector3.one, (float)loadTime).SetEase(Ease.Linear)).AppendCallback(() =>
+            return DOTween.Sequence().Append(m_progressTra.DOScale(Vector3.one, (float)loadTime).SetEase(Ease.Linear)).AppendCallback(() =>
                     {
                         m_progressObj.gameObject.SetActive(false);
     
@@ -92,12 +92,6 @@ namespace IdleXView
                             onUpdate();
                         }
                     }).SetAutoKill(true).SetUpdate(UpdateType.Fixed);
-
-            return sequence;
-
-
-
-
         }
     }
 }
