@@ -54,7 +54,7 @@ namespace IdleXView
         protected override int GetCanUpradeLevels()
         {
             int canUpgradeLevels = 0;
-            double tempCost = 0;
+            double cost = 0;
             do
             {
                 // Stops before indexing past the elevator table, since Cost(level) reads entry
@@ -65,13 +65,13 @@ namespace IdleXView
                 }
 
                 canUpgradeLevels++;
-                tempCost += Cost(mCurrentLevel + canUpgradeLevels);
-            } while (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= tempCost);
+                cost += Cost(mCurrentLevel + canUpgradeLevels);
+            } while (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= cost);
             // The loop adds one level past what cash covers, or a 51st, so it is taken back here.
             // When cash covers the levels up to the table end, the last level is kept.
-            if ((canUpgradeLevels >= 1) && (canUpgradeLevels > 50 || Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < tempCost))
+            if ((canUpgradeLevels >= 1) && (canUpgradeLevels > 50 || Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() < cost))
             {
-                tempCost -= Cost(mCurrentLevel + canUpgradeLevels);
+                cost -= Cost(mCurrentLevel + canUpgradeLevels);
                 canUpgradeLevels--;
             }
 

@@ -227,13 +227,13 @@ namespace IdleXView
         /// </summary>
         private void InitUpgradeButtonEvent()
         {
-            var et = m_BtnUpgrade.gameObject.AddComponent<EventTriggerListener>();
-            et.onDown += (GameObject gameObject) =>
+            var upgradeListener = m_BtnUpgrade.gameObject.AddComponent<EventTriggerListener>();
+            upgradeListener.onDown += (GameObject gameObject) =>
             {
                 HQSound.PlaySound("IdleXButtonSound", false, 1f);
                 StartCoroutine(DoAutoUpgrade());
             };
-            et.onUp += (GameObject gameObject) =>
+            upgradeListener.onUp += (GameObject gameObject) =>
             {
                 // On release, one more upgrade is made only when the listener still reports a long
                 // press and the button can be used.
