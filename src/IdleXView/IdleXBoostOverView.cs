@@ -27,12 +27,12 @@ namespace IdleXView
         /// </summary>
         void InitPropBoostItem()
         {
-            var dic = IdleXUserDataController.Instance.GetUserCommonData().UserPropModel.UsingProps;
-            if (dic.Count < 1)
+            var usingProps = IdleXUserDataController.Instance.GetUserCommonData().UserPropModel.UsingProps;
+            if (usingProps.Count < 1)
                 return;
 
             int index = 0;
-            foreach (var pair in dic)
+            foreach (var pair in usingProps)
             {
                 var item = Instantiate(m_OverItemPrefabObj, m_ItemsContentTra).GetComponent<IdleXBoostOverItem>();
                 item.Init(pair.Key);

@@ -30,7 +30,7 @@ namespace IdleXView
             IdleXUserDataController.Instance.OnAddNewUsingProp -= SetBoostText;
         }
 
-        private void OnUseOutProp(TypeOfProp obj)
+        private void OnUseOutProp(TypeOfProp type)
         {
             SetBoostText();
         }

@@ -168,13 +168,13 @@ namespace IdleXView
 
                     // The index is captured now because GoToTop resets CurrentFloorIndex before
                     // the save callback runs.
-                    int tempIndex = CurrentFloorIndex;
+                    int floorIndex = CurrentFloorIndex;
                     if (CurrentAmountCarried >= Capacity || CurrentFloorIndex == _PickUpPlaceList.Count - 1)
                     {
                         GoToTop(() =>
                         {
                             //留存拿取后的仓库数据
-                            pickUpPlace.SaveWorkerStorageData(tempIndex);
+                            pickUpPlace.SaveWorkerStorageData(floorIndex);
 
                             afterFinished();
                         });

@@ -59,9 +59,9 @@ namespace IdleXView
             m_GoDowmBtn.onClick.AddListener(() =>
             {
                 HQSound.PlaySound("IdleXButtonSound");
-                var tempRate = TOP_FLOOR_RATE - EACH_FLOOR_HEIGHT_RATE * curUnlockFloor;
+                var targetRate = TOP_FLOOR_RATE - EACH_FLOOR_HEIGHT_RATE * curUnlockFloor;
                 // Clamped to 0, since past about 29 floors the computed rate goes negative.
-                m_GameScrollRect.verticalNormalizedPosition = tempRate < 0 ? 0 : tempRate;
+                m_GameScrollRect.verticalNormalizedPosition = targetRate < 0 ? 0 : targetRate;
             });
         }
 
