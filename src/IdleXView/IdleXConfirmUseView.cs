@@ -79,8 +79,8 @@ namespace IdleXView
 
         private void ShowGuide()
         {
-            GameObject obj = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon"));
-            m_GuideIcon = obj.GetComponent<IdleXGuideIcon>();
+            GameObject guideIconObj = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon"));
+            m_GuideIcon = guideIconObj.GetComponent<IdleXGuideIcon>();
             m_GuideIcon.Init("IDLEX_GUIDE_ONCE_KEY_FIRST_CONFIRM_USE_PROP_ITEM", m_UseBtn.GetComponent<RectTransform>());
             // This adds to the normal Use listener rather than replacing it, so the first confirm
             // both uses the boost and completes the guide.
