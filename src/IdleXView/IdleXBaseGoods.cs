@@ -74,9 +74,9 @@ namespace IdleXView
             }));
         }
 
-        public void MoveGoods(float moveTime, Vector2 loacalPos, System.Action afterFinished)
+        public void MoveGoods(float moveTime, Vector2 localPos, System.Action afterFinished)
         {
-            DOTween.Sequence().Append(transform.DOLocalMove(loacalPos, moveTime).SetEase(Ease.Linear)).AppendCallback(() =>
+            DOTween.Sequence().Append(transform.DOLocalMove(localPos, moveTime).SetEase(Ease.Linear)).AppendCallback(() =>
             {
                 afterFinished?.Invoke();
             }).SetAutoKill();
