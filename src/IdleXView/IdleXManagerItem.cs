@@ -124,7 +124,7 @@ namespace IdleXView
                 m_BtnSkill.interactable = true;
                 m_BtnSkill.onClick.AddListener(() =>
                 {
-                    HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                    HQSound.PlaySound("IdleXButtonSound", false, 1f);
                     // The button is disabled before the effect starts, so a second tap in the same
                     // frame cannot start the effect twice.
                     m_BtnSkill.interactable = false;
@@ -240,7 +240,7 @@ namespace IdleXView
                 m_BtnAssigned.GetComponent<Image>().sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_unassign_bg");
                 m_BtnAssigned.onClick.AddListener(() =>
                 {
-                    HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                    HQSound.PlaySound("IdleXButtonSound", false, 1f);
                     // Any MType other than these three does nothing when tapped.
                     switch (mCurrentManagerData.MType)
                     {
@@ -261,7 +261,7 @@ namespace IdleXView
                 m_BtnAssigned.GetComponent<Image>().sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_assign_bg");
                 m_BtnAssigned.onClick.AddListener(() =>
                 {
-                    HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                    HQSound.PlaySound("IdleXButtonSound", false, 1f);
                     switch (mCurrentManagerData.MType)
                     {
                         case IdleXModel.ManagerType.Customer:
@@ -290,7 +290,7 @@ namespace IdleXView
             {
                 m_BtnDelete.gameObject.SetActive(true);
                 m_BtnDelete.onClick.AddListener(() => {
-                    HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                    HQSound.PlaySound("IdleXButtonSound", false, 1f);
                     EventLogger.Instance.LogEvent("dialog_manager", "action", "sell");
                     GameObject obj = IdleXWindowManager.ShowGamePopupView("ManagerView/IdleXManagerSellView", false);
                     obj.GetComponent<IdleXManagerSellView>().Refresh(mCurrentManagerData);

@@ -172,7 +172,7 @@ namespace IdleXView
         {
             if (mCurrentManagerData.SkillEffectTime == 0)
             {
-                m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + (int)mCurrentManagerData.SkillEffectId + "_enable");
+                m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + mCurrentManagerData.SkillEffectId + "_enable");
                 m_BtnSkill.interactable = true;
                 // Listeners are cleared before adding, because this runs on every refresh and
                 // would otherwise stack click handlers.
@@ -184,12 +184,12 @@ namespace IdleXView
                     // The button is disabled at once, before StartSkillEffect, so a second click
                     // cannot start the skill twice.
                     m_BtnSkill.interactable = false;
-                    m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + (int)mCurrentManagerData.SkillEffectId + "_disable");
+                    m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + mCurrentManagerData.SkillEffectId + "_disable");
                     mCurrentManagerData.StartSkillEffect(IdleXGameDataController.Instance);
                 });
             }else{
                 m_BtnSkill.interactable = false;
-                m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + (int)mCurrentManagerData.SkillEffectId + "_disable");
+                m_ImgSkill.sprite = GameUtil.SpriteLoadHelper.LoadSprite("ManagerView", "ix_manager_effect_" + mCurrentManagerData.SkillEffectId + "_disable");
             }
         }
 
@@ -261,7 +261,7 @@ namespace IdleXView
             // reduction: 0.8 gives "-20%".
             m_TxtSkillValue.text = mCurrentManagerData.SkillValueX > 1 ? mCurrentManagerData.SkillValueX + "x" : "-" + (1 - mCurrentManagerData.SkillValueX) * 100 + "%";
             // SkillEffectId is 1-based; the effect table is indexed from 0.
-            m_TxtSkillName.text = IdleXGameDataController.Instance.GetGameData().ManagerEffectDataList[(int)mCurrentManagerData.SkillEffectId - 1].Name;
+            m_TxtSkillName.text = IdleXGameDataController.Instance.GetGameData().ManagerEffectDataList[mCurrentManagerData.SkillEffectId - 1].Name;
             if (mCurrentManagerData.SkillEffectTime == 0)
             {
                 m_TxtSkillTip.text = "Duration:";

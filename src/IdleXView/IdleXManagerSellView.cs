@@ -36,12 +36,12 @@ namespace IdleXView
             EventLogger.Instance.LogEvent("dialog_sell_manager", "action", "show");
             m_BtnBack.onClick.AddListener(() =>
             {
-                HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                HQSound.PlaySound("IdleXButtonSound", false, 1f);
                 IdleXWindowManager.CloseView("ManagerView/IdleXManagerSellView");
             });
             m_BtnSellHalf.onClick.AddListener(() =>
             {
-                HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                HQSound.PlaySound("IdleXButtonSound", false, 1f);
                 EventLogger.Instance.LogEvent("dialog_sell_manager", "action", "sell");
                 
                 IdleXXiBehaviorTrackHelper.Instance.TrackSellManager(mManagerData.MType,
@@ -51,7 +51,7 @@ namespace IdleXView
             });
             m_BtnSell.onClick.AddListener(() =>
             {
-                HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                HQSound.PlaySound("IdleXButtonSound", false, 1f);
                 EventLogger.Instance.LogEvent("dialog_sell_manager", "action", "video_sell");
                 // The ad path is tracked before the video plays, so it is recorded even if the
                 // reward never comes.

@@ -142,7 +142,7 @@ namespace IdleXView
             m_BtnSkill.onClick.RemoveAllListeners();
             m_BtnSkill.onClick.AddListener(() =>
             {
-                HQSound.PlaySound("IdleXButtonSound", false, (float)1);
+                HQSound.PlaySound("IdleXButtonSound", false, 1f);
                 EventLogger.Instance.LogEvent("main_scene", "click", "manager_skills");
                 // Reached only while the button is active, which needs a non-null manager with an
                 // idle timer.
