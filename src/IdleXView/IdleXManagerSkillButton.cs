@@ -104,7 +104,7 @@ namespace IdleXView
             }
         }
 
-        void OnCustomerManagerChanged(int i, int j)
+        void OnCustomerManagerChanged(int insertIndex, int removeIndex)
         {
             // The handler is detached from the outgoing manager before the swap, so only the new
             // manager drives this button.
@@ -114,7 +114,7 @@ namespace IdleXView
             RefreshUI();
         }
 
-        void OnElevatorManagerChanged(int i, int j)
+        void OnElevatorManagerChanged(int insertIndex, int removeIndex)
         {
             DelectSkillCoroutineAction();
             mCurrentManagerData = IdleXGameData.IdleXUserDataController.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData;
@@ -122,7 +122,7 @@ namespace IdleXView
             RefreshUI();
         }
 
-        void OnWorkerManagerChanged(int layer, int i, int j)
+        void OnWorkerManagerChanged(int layer, int insertIndex, int removeIndex)
         {
             // All worker slots share one event, so this filter keeps other layers from rebinding
             // this button.
