@@ -324,43 +324,43 @@ namespace IdleXView
         {
             if (m_TGManagerEffect.gameObject.activeSelf)
             {
-                var effectId = 0;
+                var tabIndex = 0;
                 var activeToggles = m_TGManagerEffect.ActiveToggles();
                 foreach (var toggle in activeToggles)
                 {
                     if (toggle.isOn)
                     {
-                        effectId = int.Parse(toggle.name) - 1;
+                        tabIndex = int.Parse(toggle.name) - 1;
                         toggle.transform.GetChild(1).GetComponent<Image>().color = "#ffffff".HexToColor();
                         break;
                     }
                 }
-                var id = effectId == mManagerEffectIDs.Count ? -1 : mManagerEffectIDs[effectId];
+                var effectId = tabIndex == mManagerEffectIDs.Count ? -1 : mManagerEffectIDs[tabIndex];
                 ClearAllChild(m_SRList.content);
-                // effectId is reused here as the row index of the new hire within the filtered
+                // tabIndex is reused here as the row index of the new hire within the filtered
                 // list.
-                effectId = 0;
+                tabIndex = 0;
                 var index = 0;
                 foreach (var managerData in mManagerDataList)
                 {
-                    if ((id != -1 && managerData.SkillEffectId == id) || (id == -1 && !mManagerEffectIDs.Contains(managerData.SkillEffectId)))
+                    if ((effectId != -1 && managerData.SkillEffectId == effectId) || (effectId == -1 && !mManagerEffectIDs.Contains(managerData.SkillEffectId)))
                     {
                         var go = AssetUtils.AddViewByPrefab(m_GOManagerItem, m_SRList.content.gameObject);
                         go.GetComponent<IdleXManagerItem>().Refresh(managerData, false, CurrentWorkerLayer, false);
                         if (mHiredManagerData != null && managerData == mHiredManagerData)
                         {
                             go.GetComponent<IdleXManagerItem>().ShowAnim();
-                            effectId = index;
+                            tabIndex = index;
                         }
                         index++;
                     }
                 }
-                TopManager(effectId);
+                TopManager(tabIndex);
             }
             else
             {
                 ClearAllChild(m_SRList.content);
-                var effectId = 0;
+                var hiredIndex = 0;
                 var index = 0;
                 foreach (var managerData in mManagerDataList)
                 {
@@ -369,11 +369,11 @@ namespace IdleXView
                     if (mHiredManagerData != null && managerData == mHiredManagerData)
                     {
                         go.GetComponent<IdleXManagerItem>().ShowAnim();
-                        effectId = index;
+                        hiredIndex = index;
                     }
                     index++;
                 }
-                TopManager(effectId);
+                TopManager(hiredIndex);
             }
         }
 
