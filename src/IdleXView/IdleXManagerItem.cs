@@ -65,8 +65,8 @@ namespace IdleXView
 
         public void ShowAnim()
         {
-            var s = DOTween.Sequence();
-            s.Append(transform.DOScale(1.05f, 0.2f)).Append(transform.DOScale(1f, 0.2f));
+            var sequence = DOTween.Sequence();
+            sequence.Append(transform.DOScale(1.05f, 0.2f)).Append(transform.DOScale(1f, 0.2f));
         }
 
         /// <summary>
