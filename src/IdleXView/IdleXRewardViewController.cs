@@ -48,9 +48,9 @@ namespace IdleXView
             // point.
             getCashView.OnCloseView = () =>
             {
-                var mainView = IdleXWindowManager.GetView("StoreView/IdleXStoreView").transform;
+                var storeView = IdleXWindowManager.GetView("StoreView/IdleXStoreView").transform;
                 CashExplosionAnimController.ExplosionCash(
-                    mainView.GetComponentInChildren<IdleXStoreView>().CashNumTrans,
+                    storeView.GetComponentInChildren<IdleXStoreView>().CashNumTrans,
                     getCashView.ParticleContainerTra.position);
             };
         }
@@ -78,9 +78,9 @@ namespace IdleXView
             // still be open when this popup closes.
             getDiamondsView.OnCloseView = () =>
             {
-                var mainView = IdleXWindowManager.GetView("StoreView/IdleXStoreView").transform;
+                var storeView = IdleXWindowManager.GetView("StoreView/IdleXStoreView").transform;
                 CashExplosionAnimController.ExplosionSuperCash(
-                    mainView.GetComponentInChildren<IdleXStoreView>().SuperCashNumTrans,
+                    storeView.GetComponentInChildren<IdleXStoreView>().SuperCashNumTrans,
                     getDiamondsView.ParticleContainerTra.position);
             };
         }
@@ -108,15 +108,15 @@ namespace IdleXView
             // The prestige level is read at call time, so the rewards shown belong to the level
             // already reached, not the one before.
             var selectedIndex = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().CurrentIndex;
-            var changeValue = Singleton<IdleXUserDataController>.Instance.GetUserCommonData()
+            var prestigeLevel = Singleton<IdleXUserDataController>.Instance.GetUserCommonData()
                               .BaseDataList[selectedIndex].PrestigeLevel;
-            IdleXFactorData iData = MonoSingleton<IdleXGameDataController>.Instance.GetIdleXFactorData(
-                selectedIndex, changeValue);
+            IdleXFactorData factorData = MonoSingleton<IdleXGameDataController>.Instance.GetIdleXFactorData(
+                selectedIndex, prestigeLevel);
             var view = IdleXWindowManager.ShowPopupView("StoreView/IdleXBoughtOrUseView").GetComponent<IdleXBoughtOrUseView>();
             view.SetTitle("Market Prestige Successful!");
             view.SetImage(SpriteLoadHelper.LoadSprite("PrestigeView", "ix_prestige_icon"));
             view.SetParticle(TypeOfParticle.Prop);
-            view.PrestigeSuccessful(iData.Factor, iData.SuperCashReward);
+            view.PrestigeSuccessful(factorData.Factor, factorData.SuperCashReward);
             view.OnCloseView = () =>
             {
                 // Unlike the store rewards, the burst flies to the main view's super-cash display,
