@@ -86,11 +86,11 @@ namespace IdleXView
 
         private void OnNotEnoughDiamonds() 
         {
-            var noDiamVie = IdleXWindowManager.ShowPopupView("StoreView/IdleXNoDiamondsView").GetComponent<IdleXNoDiamondsView>();
-            noDiamVie.ButtonTextStr = "Get More";
+            var noDiamondsView = IdleXWindowManager.ShowPopupView("StoreView/IdleXNoDiamondsView").GetComponent<IdleXNoDiamondsView>();
+            noDiamondsView.ButtonTextStr = "Get More";
 			// Passes the scroll callback so the prompt can move an open store to the diamond
 			// section.
-			noDiamVie.MoveStoreScroll =  MoveToDiamond;
+			noDiamondsView.MoveStoreScroll =  MoveToDiamond;
         }
 	}
 }

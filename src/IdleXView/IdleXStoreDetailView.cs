@@ -193,12 +193,12 @@ namespace IdleXView
                     {
                         continue;
                     }
-                    var giftDItem = Instantiate(m_DetailItemPrefabObj, m_DetailItemContentTra).GetComponent<IdleXStoreDetailItem>();
+                    var detailItem = Instantiate(m_DetailItemPrefabObj, m_DetailItemContentTra).GetComponent<IdleXStoreDetailItem>();
                     // The increase factor is cast to the prop type, and its number is also shown
                     // as the multiplier.
                     var incomeType = (IdleXModel.TypeOfProp)item.income_increase_factor;
 
-                    giftDItem.Init (IdleXPropsSystemController.Instance.GetStorePropIcon (incomeType, item.active_time_seconds),
+                    detailItem.Init (IdleXPropsSystemController.Instance.GetStorePropIcon (incomeType, item.active_time_seconds),
                         "get a " + (int)incomeType + "x income boost",
                         "x" + item.count);
                 }

@@ -90,9 +90,9 @@ namespace IdleXView
 
         private void OnNotEnoughDiamonds() 
         {
-            var noDiamVie = IdleXWindowManager.ShowPopupView("StoreView/IdleXNoDiamondsView").GetComponent<IdleXNoDiamondsView>();
-            noDiamVie.ButtonTextStr = "Get More";
-			noDiamVie.MoveStoreScroll =  MoveToDiamond;
+            var noDiamondsView = IdleXWindowManager.ShowPopupView("StoreView/IdleXNoDiamondsView").GetComponent<IdleXNoDiamondsView>();
+            noDiamondsView.ButtonTextStr = "Get More";
+			noDiamondsView.MoveStoreScroll =  MoveToDiamond;
         }
 
 		/// <summary>
