@@ -22,9 +22,9 @@ namespace IdleXView
 		public Action OnClickUse;
 		public Action OnClickLater;
 
-		public void Init(string str, Sprite icon)
+		public void Init(string description, Sprite icon)
 		{
-			m_DescriptionText.text = str;
+			m_DescriptionText.text = description;
 			m_IconImg.sprite = icon;
 			// Listeners are added on every call, so calling Init twice would fire each button
 			// handler twice.
