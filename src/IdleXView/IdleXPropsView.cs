@@ -232,8 +232,8 @@ namespace IdleXView
                     if (m_PropContentTra.GetChild(i).GetChild(1).GetComponent<ButtonHighlightAnim>() == null)
                     {
                         GameObject parentObj = m_PropContentTra.GetChild(i).gameObject;
-                        GameObject go_high = AssetUtils.AddViewByPrefab(m_GOHighlight, parentObj, 1);
-                        go_high.GetComponent<ButtonHighlightAnim>().StartAnim(parentObj.GetComponent<IdleXNoUsedPropItem>()._UseBtn.GetComponent<RectTransform>());
+                        GameObject highlightObj = AssetUtils.AddViewByPrefab(m_GOHighlight, parentObj, 1);
+                        highlightObj.GetComponent<ButtonHighlightAnim>().StartAnim(parentObj.GetComponent<IdleXNoUsedPropItem>()._UseBtn.GetComponent<RectTransform>());
                     }
                 }
             }

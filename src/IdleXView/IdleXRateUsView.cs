@@ -24,8 +24,8 @@ namespace IdleXView
         private static void OpenAppShop()
         {
             string bundleId = Application.identifier;
-            string _url = $"market://details?id={bundleId}";
-            Application.OpenURL(_url);
+            string url = $"market://details?id={bundleId}";
+            Application.OpenURL(url);
         }
 
         void ExitView()
