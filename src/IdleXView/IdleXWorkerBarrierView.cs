@@ -201,8 +201,8 @@ namespace IdleXView
             IdleXRegionData curRegionData =
                 MonoSingleton<IdleXGameDataController>.Instance.GetGameData().RegionDataList[CurBarrierIndex];
 
-            bool isCharge = curRegionData.Cost <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash();
-            string iconName = isCharge ? "ix_lock_icon_normal" : "ix_lock_icon_disable";
+            bool canAfford = curRegionData.Cost <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash();
+            string iconName = canAfford ? "ix_lock_icon_normal" : "ix_lock_icon_disable";
             m_ReadyUnlockImg.GetComponent<Image>().sprite = SpriteLoadHelper.LoadSprite("GameView", iconName);
         }
 

@@ -100,9 +100,9 @@ namespace IdleXView
 		/// </summary>
 		private void OnCashChanged()
 		{
-			bool flag = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= mUnlockCashNum;
-			m_UnlockWithCashBtn.interactable = flag;
-			m_UnlockWithCashBtn.GetComponent<Image>().sprite = (flag ? m_CashNormalBtnSprite : m_CashDisableBtnSprite);
+			bool canAfford = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentCash() >= mUnlockCashNum;
+			m_UnlockWithCashBtn.interactable = canAfford;
+			m_UnlockWithCashBtn.GetComponent<Image>().sprite = (canAfford ? m_CashNormalBtnSprite : m_CashDisableBtnSprite);
 		}
 
 		private void RefreshUiText()
