@@ -159,20 +159,20 @@ namespace IdleXView
 
         void InitUpgradeButton()
         {
-            EventTriggerListener eventTriggerListener1 = m_BtnUp1.gameObject.AddComponent<EventTriggerListener>();
+            EventTriggerListener up1Listener = m_BtnUp1.gameObject.AddComponent<EventTriggerListener>();
             // Both pointer down and pointer enter select the mode, so dragging across the buttons
             // switches between them.
-            eventTriggerListener1.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
-            eventTriggerListener1.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
-            EventTriggerListener eventTriggerListener2 = m_BtnUp10.gameObject.AddComponent<EventTriggerListener>();
-            eventTriggerListener2.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
-            eventTriggerListener2.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
-            EventTriggerListener eventTriggerListener3 = m_BtnUp50.gameObject.AddComponent<EventTriggerListener>();
-            eventTriggerListener3.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
-            eventTriggerListener3.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
-            EventTriggerListener eventTriggerListener4 = m_BtnUpMax.gameObject.AddComponent<EventTriggerListener>();
-            eventTriggerListener4.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
-            eventTriggerListener4.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
+            up1Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
+            up1Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
+            EventTriggerListener up10Listener = m_BtnUp10.gameObject.AddComponent<EventTriggerListener>();
+            up10Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
+            up10Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
+            EventTriggerListener up50Listener = m_BtnUp50.gameObject.AddComponent<EventTriggerListener>();
+            up50Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
+            up50Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
+            EventTriggerListener upMaxListener = m_BtnUpMax.gameObject.AddComponent<EventTriggerListener>();
+            upMaxListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
+            upMaxListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
             this.ChangeUpgradeTypeButton(mIdleXUpgradeLevelType);
         }
 
@@ -481,7 +481,7 @@ namespace IdleXView
                         .PrestigeLevel > 0
                         ? 1
                         : 2; //声望之前有高倍叠加
-                int num = cashLvPerCount;
+                int superCashNum = cashLvPerCount;
                 // The label starts at one grant for the next boost and adds one for each boost
                 // level the purchase passes beyond it.
                 if (mNextBoostLevel < mCurrentWorkerLevel + mUpgradeLevelNum)
@@ -491,12 +491,12 @@ namespace IdleXView
                         if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData()
                             .WorkerDataList[mCurrentWorkerLayer - 1][i].BoostCash)
                         {
-                            num += cashLvPerCount;
+                            superCashNum += cashLvPerCount;
                         }
                     }
                 }
 
-                m_TxtSuperCash.text = "+" + num;
+                m_TxtSuperCash.text = "+" + superCashNum;
             }
         }
 
@@ -508,7 +508,7 @@ namespace IdleXView
                     .PrestigeLevel > 0
                     ? 1
                     : 2;
-            int num = 0;
+            int superCashNum = 0;
             // The grant covers boost levels from mNextBoostLevel up to the target level, which
             // means rows mNextBoostLevel-1 through target-1.
             if (mNextBoostLevel <= mCurrentWorkerLevel + mUpgradeLevelNum)
@@ -518,11 +518,11 @@ namespace IdleXView
                     if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData().WorkerDataList[
                         mCurrentWorkerLayer - 1][i].BoostCash)
                     {
-                        num += cashLvPerCount;
+                        superCashNum += cashLvPerCount;
                     }
                 }
 
-                Singleton<IdleXUserDataController>.Instance.ChangeSuperCash(true, num);
+                Singleton<IdleXUserDataController>.Instance.ChangeSuperCash(true, superCashNum);
                 Transform parent = IdleXWindowManager.GetView("MainView/IdleXMainView").transform;
                 CashExplosionAnimController.ExplosionSuperCash(parent
                                                                    .GetComponentInChildren<IdleXMainSuperCashView>()
