@@ -292,9 +292,9 @@ namespace IdleXView
                 m_BtnDelete.onClick.AddListener(() => {
                     HQSound.PlaySound("IdleXButtonSound", false, 1f);
                     EventLogger.Instance.LogEvent("dialog_manager", "action", "sell");
-                    GameObject obj = IdleXWindowManager.ShowGamePopupView("ManagerView/IdleXManagerSellView", false);
-                    obj.GetComponent<IdleXManagerSellView>().Refresh(mCurrentManagerData);
-                    obj.GetComponent<IdleXManagerSellView>().OnSell = (sellCash) =>
+                    GameObject sellViewObj = IdleXWindowManager.ShowGamePopupView("ManagerView/IdleXManagerSellView", false);
+                    sellViewObj.GetComponent<IdleXManagerSellView>().Refresh(mCurrentManagerData);
+                    sellViewObj.GetComponent<IdleXManagerSellView>().OnSell = (sellCash) =>
                     {
                         // The card removes itself once the sale goes through. The tip appears only
                         // if the manager list is still open.

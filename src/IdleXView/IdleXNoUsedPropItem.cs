@@ -85,8 +85,8 @@ namespace IdleXView
         /// </summary>
         public void StartGuide()
         {
-            GameObject obj = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon"));
-            m_GuideIcon = obj.GetComponent<IdleXGuideIcon>();
+            GameObject guideIconObj = Instantiate(AssetUtils.GetPrefabView("GuideView/IdleXGuideIcon"));
+            m_GuideIcon = guideIconObj.GetComponent<IdleXGuideIcon>();
             m_GuideIcon.Init("IDLEX_GUIDE_ONCE_KEY_FIRST_USE_PROP_ITEM", _UseBtn.GetComponent<RectTransform>());
             Messenger.AddListener("IDLEX_GUIDE_ONCE_KEY_FIRST_USE_PROP_ITEM", OnFirstUsePropItem);
             _UseBtn.onClick.RemoveAllListeners();
