@@ -129,7 +129,7 @@ namespace IdleXView
             // 0.5, (195 - 130) / 129 * 0.5 gives about 0.25 s. A door already open gives 0.
             time = (DOOR_OPEN_POSX - m_TransDoorRight.localPosition.x) / 129 * time;
             time = time >= 0 ? time : 0;
-            leftDoorTweener = m_TransDoorLeft.DOLocalMoveX(-DOOR_OPEN_POSX, time).SetEase(Ease.Linear);//195
+            leftDoorTweener = m_TransDoorLeft.DOLocalMoveX(-DOOR_OPEN_POSX, time).SetEase(Ease.Linear);
             // Only the right door's tween carries the completion. Both doors share the same
             // duration, so they finish together.
             rightDoorTweener = m_TransDoorRight.DOLocalMoveX(DOOR_OPEN_POSX, time).SetEase(Ease.Linear).OnComplete(() =>

@@ -104,7 +104,7 @@ namespace IdleXView
             }
         }
 
-        void OnCustomerManagerChanged(int insertIndex, int removeIndex)
+        void OnCustomerManagerChanged(int addIndex, int removeIndex)
         {
             // The handler is detached from the outgoing manager before the swap, so only the new
             // manager drives this button.
@@ -114,7 +114,7 @@ namespace IdleXView
             RefreshUI();
         }
 
-        void OnElevatorManagerChanged(int insertIndex, int removeIndex)
+        void OnElevatorManagerChanged(int addIndex, int removeIndex)
         {
             DelectSkillCoroutineAction();
             mCurrentManagerData = IdleXGameData.IdleXUserDataController.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData;
@@ -122,7 +122,7 @@ namespace IdleXView
             RefreshUI();
         }
 
-        void OnWorkerManagerChanged(int layer, int insertIndex, int removeIndex)
+        void OnWorkerManagerChanged(int layer, int addIndex, int removeIndex)
         {
             // All worker slots share one event, so this filter keeps other layers from rebinding
             // this button.

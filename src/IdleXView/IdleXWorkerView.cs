@@ -321,7 +321,7 @@ namespace IdleXView
             Refresh();
         }
 
-        private void OnWorkerManagerChanged(int layer, int index, int removeIndex)
+        private void OnWorkerManagerChanged(int layer, int addIndex, int removeIndex)
         {
             if (layer - 1 != CurFloorIndex)
             {

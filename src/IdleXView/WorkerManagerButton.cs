@@ -23,7 +23,7 @@ namespace IdleXView
             Singleton<IdleXUserDataController>.Instance.OnWorkerManagerChanged -= OnWorkerManagerChanged;
         }
 
-        private void OnWorkerManagerChanged(int layer, int insertIndex, int removeIndex)
+        private void OnWorkerManagerChanged(int layer, int addIndex, int removeIndex)
         {
             if (CurrentLayer == layer)
             {
