@@ -13,40 +13,40 @@ namespace IdleXGameData
 		/// </summary>
 		public static void CalculateIdleCash()
 		{
-			double num = 0.0;
+			double output = 0.0;
 			foreach (KeyValuePair<int, IdleXManagerData> assignWorkerManagerData in Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignWorkerManagerDataList)
 			{
 				if (assignWorkerManagerData.Value != null)
 				{
-					num += Singleton<IdleXUserDataController>.Instance.GetUserData().WorkerDataModle.WorkerDataList[assignWorkerManagerData.Key].GetTotalCreater(null);
+					output += Singleton<IdleXUserDataController>.Instance.GetUserData().WorkerDataModle.WorkerDataList[assignWorkerManagerData.Key].GetTotalCreater(null);
 				}
 			}
 			if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData != null)
 			{
 				// The elevator caps the total; with no elevator manager, idle income is zero.
-				if (num > Singleton<IdleXUserDataController>.Instance.GetUserData().ElevatorDataModel.ElevatorData.GetTotalTrans(null))
+				if (output > Singleton<IdleXUserDataController>.Instance.GetUserData().ElevatorDataModel.ElevatorData.GetTotalTrans(null))
 				{
-					num = Singleton<IdleXUserDataController>.Instance.GetUserData().ElevatorDataModel.ElevatorData.GetTotalTrans(null);
+					output = Singleton<IdleXUserDataController>.Instance.GetUserData().ElevatorDataModel.ElevatorData.GetTotalTrans(null);
 				}
 			}
-			else if (num > 0.0)
+			else if (output > 0.0)
 			{
-				num = 0.0;
+				output = 0.0;
 			}
 			// The customer step caps the total in the same way, and with no customer manager the
 			// total drops to zero.
 			if (Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData != null)
 			{
-				if (num > Singleton<IdleXUserDataController>.Instance.GetUserData().CustomerDataModel.CustomerData.GetTotalCustom(null))
+				if (output > Singleton<IdleXUserDataController>.Instance.GetUserData().CustomerDataModel.CustomerData.GetTotalCustom(null))
 				{
-					num = Singleton<IdleXUserDataController>.Instance.GetUserData().CustomerDataModel.CustomerData.GetTotalCustom(null);
+					output = Singleton<IdleXUserDataController>.Instance.GetUserData().CustomerDataModel.CustomerData.GetTotalCustom(null);
 				}
 			}
-			else if (num > 0.0)
+			else if (output > 0.0)
 			{
-				num = 0.0;
+				output = 0.0;
 			}
-			Singleton<IdleXUserDataController>.Instance.GetUserData().CashData.IdleCash = num / 10.0;
+			Singleton<IdleXUserDataController>.Instance.GetUserData().CashData.IdleCash = output / 10.0;
 			// The base data stores the value before the tools factor; RelevantGainPerSecond
 			// applies its own boost factors to it.
 			Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash = Singleton<IdleXUserDataController>.Instance.GetUserData().CashData.IdleCash;
@@ -79,44 +79,44 @@ namespace IdleXGameData
 		/// </summary>
 		public static int AddToManagerList(List<IdleXManagerData> toList, IdleXManagerData inManagerData)
 		{
-			int num = toList.Count;
+			int insertIndex = toList.Count;
 			for (int i = 0; i < toList.Count; i++)
 			{
 				if (inManagerData.Level >= toList[i].Level)
 				{
-					num = i;
+					insertIndex = i;
 					break;
 				}
 			}
-			toList.Insert(num, inManagerData);
-			return num;
+			toList.Insert(insertIndex, inManagerData);
+			return insertIndex;
 		}
 
 		public static int GetManagerNum(ManagerType type)
 		{
-			int num = 0;
+			int managerNum = 0;
 			switch (type)
 			{
 			case ManagerType.Customer:
-				num = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredCustomerManagerData.Count;
-				num += ((Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData == null) ? 0 : 1);
+				managerNum = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredCustomerManagerData.Count;
+				managerNum += ((Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignCustomerManagerData == null) ? 0 : 1);
 				break;
 			case ManagerType.Elevator:
-				num = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredElevatorManagerData.Count;
-				num += ((Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData == null) ? 0 : 1);
+				managerNum = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredElevatorManagerData.Count;
+				managerNum += ((Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignElevatorManagerData == null) ? 0 : 1);
 				break;
 			case ManagerType.Worker:
-				num = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredWorkerManagerData.Count;
+				managerNum = Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.HiredWorkerManagerData.Count;
 				foreach (KeyValuePair<int, IdleXManagerData> assignWorkerManagerData in Singleton<IdleXUserDataController>.Instance.GetUserData().ManagerDataModel.AssignWorkerManagerDataList)
 				{
 					if (assignWorkerManagerData.Value != null)
 					{
-						num++;
+						managerNum++;
 					}
 				}
 				break;
 			}
-			return num;
+			return managerNum;
 		}
 
 		public static double GetScaledDifficulty(int layer, int level)
@@ -158,17 +158,17 @@ namespace IdleXGameData
 		{
 			// The tools boost is square-rooted and multiplied by the ad factor, and then the
 			// product is square-rooted again.
-			double num = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * 1.0 * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetToolsFactor()));
+			double gainPerSecond = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * 1.0 * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetToolsFactor()));
 			foreach (KeyValuePair<int, IdleXBaseData> baseData in Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList)
 			{
 				// Every base in the current area is added, and that includes the current base, so
 				// it is counted twice.
 				if (baseData.Value.AreaIndex == Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList[Singleton<IdleXUserDataController>.Instance.GetUserCommonData().CurrentIndex].AreaIndex)
 				{
-					num += baseData.Value.IdleCash * 1.0 * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetADFactor(baseData.Value.Index) * (double)Singleton<IdleXBuffDataController>.Instance.GetToolsFactor());
+					gainPerSecond += baseData.Value.IdleCash * 1.0 * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetADFactor(baseData.Value.Index) * (double)Singleton<IdleXBuffDataController>.Instance.GetToolsFactor());
 				}
 			}
-			return num;
+			return gainPerSecond;
 		}
 
 		/// <summary>
@@ -177,21 +177,21 @@ namespace IdleXGameData
 		/// </summary>
 		public static int SuperCostsForTierUnlock(double costReductionFactor, double cost)
 		{
-			int num = 10000;
-			double num2 = RelevantGainPerSecond();
-			if (num2 >= 0.0)
+			int superCost = 10000;
+			double gainPerSecond = RelevantGainPerSecond();
+			if (gainPerSecond >= 0.0)
 			{
-				double num3 = (!DoubleComparer.AlmostEqual(costReductionFactor, 1.0)) ? costReductionFactor : 1.0;
+				double reductionFactor = (!DoubleComparer.AlmostEqual(costReductionFactor, 1.0)) ? costReductionFactor : 1.0;
 				// For example, 1000 s with factor 1 gives 0.65*1000^0.65, about 57.
-				double num4 = 0.65 * System.Math.Pow(TimeToGainCashForUnlocking(cost) / num3, 0.65);
-				double num5 = System.Math.Max(num4, 10.0) * num3;
-				num5 = System.Math.Floor(num5);
+				double timeCost = 0.65 * System.Math.Pow(TimeToGainCashForUnlocking(cost) / reductionFactor, 0.65);
+				double unlockCost = System.Math.Max(timeCost, 10.0) * reductionFactor;
+				unlockCost = System.Math.Floor(unlockCost);
 				// Negative values and values over 10000 (including infinity) become 10000; a NaN
 				// compares false both ways and is kept.
-				num5 = ((num5 > (double)num || num5 < 0.0) ? ((double)num) : num5);
-				num = (int)num5;
+				unlockCost = ((unlockCost > (double)superCost || unlockCost < 0.0) ? ((double)superCost) : unlockCost);
+				superCost = (int)unlockCost;
 			}
-			return num;
+			return superCost;
 		}
 	}
 }
