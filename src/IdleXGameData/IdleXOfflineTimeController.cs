@@ -60,22 +60,22 @@ namespace IdleXGameData
 			ToolsIncome = 0.0;
 			// The part of a prop's time that overlaps the remaining ad boost earns the ad factor
 			// too.
-			int num = (int)Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().BoostTime;
+			int boostTime = (int)Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().BoostTime;
 			foreach (KeyValuePair<TypeOfProp, int> usingProp in Singleton<IdleXUserDataController>.Instance.GetUserCommonData().UserPropModel.UsingProps)
 			{
-				long num2 = 0L;
+				long propTime = 0L;
 				// A prop's remaining time is limited by the base's total offline time.
-				num2 = ((usingProp.Value <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime) ? usingProp.Value : Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime);
-				if (num2 > num)
+				propTime = ((usingProp.Value <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime) ? usingProp.Value : Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime);
+				if (propTime > boostTime)
 				{
 					// The extra income per prop is (prop type value - 1) times IdleCash. For
 					// example, if the type value is 3, that is 2x extra, doubled while boosted.
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * num;
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)(num2 - num);
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * boostTime;
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)(propTime - boostTime);
 				}
 				else
 				{
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * num2;
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * propTime;
 				}
 			}
 		}
@@ -86,8 +86,8 @@ namespace IdleXGameData
 			// otherwise the close callback runs at once.
 			if (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime >= 10 && BaseIncome + ToolsIncome > 0.0)
 			{
-				IdleXOfflineRewardView component = IdleXWindowManager.ShowPopupView("OtherPopupview/IdleXOfflineRewardView").GetComponent<IdleXOfflineRewardView>();
-				component.OnCloseView = OnCloseView;
+				IdleXOfflineRewardView offlineRewardView = IdleXWindowManager.ShowPopupView("OtherPopupview/IdleXOfflineRewardView").GetComponent<IdleXOfflineRewardView>();
+				offlineRewardView.OnCloseView = OnCloseView;
 			}
 			else if (OnCloseView != null)
 			{
