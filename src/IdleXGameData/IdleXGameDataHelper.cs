@@ -79,54 +79,54 @@ namespace IdleXGameData
                 }
             }
 
-            foreach (var customData in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredCustomerManagerData)
+            foreach (var hiredManager in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredCustomerManagerData)
             {
-                OtherManagerDataList.Remove(customData.Id);
+                OtherManagerDataList.Remove(hiredManager.Id);
             }
             
-            foreach (var customData in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredElevatorManagerData)
+            foreach (var hiredManager in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredElevatorManagerData)
             {
-                OtherManagerDataList.Remove(customData.Id);
+                OtherManagerDataList.Remove(hiredManager.Id);
             }
             
-            foreach (var customData in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredWorkerManagerData)
+            foreach (var hiredManager in IdleXUserDataController.Instance.GetUserData().ManagerDataModel.HiredWorkerManagerData)
             {
-                OtherManagerDataList.Remove(customData.Id);
+                OtherManagerDataList.Remove(hiredManager.Id);
             }
             
             // 初始化新的可雇佣的经理列表
-            foreach (var _ in OtherManagerDataList)
+            foreach (var managerEntry in OtherManagerDataList)
             {
-                switch (_.Value.MType)
+                switch (managerEntry.Value.MType)
                 {
                     case ManagerType.Customer:
-                        if (_.Value.Gender == Gender.Man)
+                        if (managerEntry.Value.Gender == Gender.Man)
                         {
-                            CustomerManManagerList.Add(_.Value);
+                            CustomerManManagerList.Add(managerEntry.Value);
                         }
                         else
                         {
-                            CustomerWomanManagerList.Add(_.Value);
+                            CustomerWomanManagerList.Add(managerEntry.Value);
                         }
                         break;
                     case ManagerType.Elevator:
-                        if (_.Value.Gender == Gender.Man)
+                        if (managerEntry.Value.Gender == Gender.Man)
                         {
-                            ElevatorManManagerList.Add(_.Value);
+                            ElevatorManManagerList.Add(managerEntry.Value);
                         }
                         else
                         {
-                            ElevatorWomanManagerList.Add(_.Value);
+                            ElevatorWomanManagerList.Add(managerEntry.Value);
                         }
                         break;
                     case ManagerType.Worker:
-                        if (_.Value.Gender == Gender.Man)
+                        if (managerEntry.Value.Gender == Gender.Man)
                         {
-                            WorkerManManagerList.Add(_.Value);
+                            WorkerManManagerList.Add(managerEntry.Value);
                         }
                         else
                         {
-                            WorkerWomanManagerList.Add(_.Value);
+                            WorkerWomanManagerList.Add(managerEntry.Value);
                         }
                         break;
                 }

@@ -316,8 +316,8 @@ namespace IdleXGameData
             // return 0, and the indexer then throws.
             if (resultManagerData == null)
             {
-                int randomSeed = new System.Random().Next(ManagerList.Count);
-                resultManagerData = ManagerList[randomSeed];
+                int randomIndex = new System.Random().Next(ManagerList.Count);
+                resultManagerData = ManagerList[randomIndex];
             }
             return resultManagerData;
         }
@@ -330,10 +330,10 @@ namespace IdleXGameData
         {
             // Next(2) returns 0 or 1, which gives an even chance of taking from the man list or
             // the woman list.
-            int randomSeed = new System.Random().Next(2);
+            int randomGender = new System.Random().Next(2);
             IdleXManagerData ManangerData = null;
 
-            if (randomSeed == 0)
+            if (randomGender == 0)
             {
                 ManangerData = FindManagerData(index, ManManagerList);
                 // The chosen manager is taken out of the game-table pool, so the same entry is
@@ -366,7 +366,7 @@ namespace IdleXGameData
 
             // Id is read before removal because listeners get it after the manager has left the
             // hired list.
-            int removeManagerIndex = manangerData.Id;
+            int removedManagerId = manangerData.Id;
             manangerData.StopAllCoroutine();
             switch (manangerData.MType)
             {
@@ -383,7 +383,7 @@ namespace IdleXGameData
             if (OnDeleteManager != null)
             {
 
-                OnDeleteManager(removeManagerIndex);
+                OnDeleteManager(removedManagerId);
             }
             return returnCash;
         }

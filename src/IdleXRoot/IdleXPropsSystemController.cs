@@ -145,10 +145,10 @@ namespace IdleXRoot
         public int GetBoostNum(bool isIncludeVideo = true)
         {
             var UsingProps = IdleXUserDataController.Instance.GetUserCommonData().UserPropModel.UsingProps;
-            var num = 0;
+            var boostNum = 0;
             foreach (var prop in UsingProps)
             {
-                num += (int)prop.Key;
+                boostNum += (int)prop.Key;
             }
 
             if (isIncludeVideo)
@@ -156,11 +156,11 @@ namespace IdleXRoot
                 var userData = IdleXUserDataController.Instance.GetUserCommonData();
                 if (userData.BaseDataList[userData.CurrentIndex].BoostTime > 0)
                 {
-                    num *= (int)IdleXBuffDataController.Instance.GetADFactor();
+                    boostNum *= (int)IdleXBuffDataController.Instance.GetADFactor();
                 }
             }
 
-            return num < 1 ? 1 : num;
+            return boostNum < 1 ? 1 : boostNum;
         }
 
         public Sprite GetGamePropIcon(TypeOfProp type)
