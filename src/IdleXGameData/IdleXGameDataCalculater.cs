@@ -130,7 +130,7 @@ namespace IdleXGameData
 			{
 				// On layer 1, levels 1 to 10 ramp from 1 up to the difficulty, for example difficulty
 				// 4 at level 4 gives 3/9*3+1 = 2.
-				return (difficulty - 1.0) / 9.0 * (double)(level - 1) + 1.0;
+				return (difficulty - 1.0) / 9.0 * (level - 1) + 1.0;
 			}
 			return difficulty;
 		}
@@ -151,14 +151,14 @@ namespace IdleXGameData
 		{
 			// Boosts are softened by a square root, for example 4 becomes 2; factors of 1 or less
 			// count as 1.
-			return (double)((!(boostFactor > 1.0)) ? 1 : System.Math.Sqrt(boostFactor));
+			return (!(boostFactor > 1.0)) ? 1 : System.Math.Sqrt(boostFactor);
 		}
 
 		private static double RelevantGainPerSecond()
 		{
 			// The tools boost is square-rooted and multiplied by the ad factor, and then the
 			// product is square-rooted again.
-			double gainPerSecond = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * 1.0 * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * GetRelevantBoostFactor((double)Singleton<IdleXBuffDataController>.Instance.GetToolsFactor()));
+			double gainPerSecond = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * 1.0 * GetRelevantBoostFactor(Singleton<IdleXBuffDataController>.Instance.GetADFactor() * GetRelevantBoostFactor(Singleton<IdleXBuffDataController>.Instance.GetToolsFactor()));
 			foreach (KeyValuePair<int, IdleXBaseData> baseData in Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList)
 			{
 				// Every base in the current area is added, and that includes the current base, so
@@ -188,7 +188,7 @@ namespace IdleXGameData
 				unlockCost = System.Math.Floor(unlockCost);
 				// Negative values and values over 10000 (including infinity) become 10000; a NaN
 				// compares false both ways and is kept.
-				unlockCost = ((unlockCost > (double)superCost || unlockCost < 0.0) ? ((double)superCost) : unlockCost);
+				unlockCost = ((unlockCost > superCost || unlockCost < 0.0) ? superCost : unlockCost);
 				superCost = (int)unlockCost;
 			}
 			return superCost;

@@ -52,7 +52,7 @@ namespace IdleXGameData
 
 		public void CalculateBaseIncome()
 		{
-			BaseIncome = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime;
+			BaseIncome = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime;
 		}
 
 		public void CalculateToolsIncome()
@@ -70,12 +70,12 @@ namespace IdleXGameData
 				{
 					// The extra income per prop is (prop type value - 1) times IdleCash. For
 					// example, if the type value is 3, that is 2x extra, doubled while boosted.
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * boostTime;
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)(propTime - boostTime);
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * ((int)usingProp.Key - 1) * Singleton<IdleXBuffDataController>.Instance.GetADFactor() * boostTime;
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * ((int)usingProp.Key - 1) * (propTime - boostTime);
 				}
 				else
 				{
-					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * (double)((int)usingProp.Key - 1) * (double)Singleton<IdleXBuffDataController>.Instance.GetADFactor() * propTime;
+					ToolsIncome += Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().IdleCash * ((int)usingProp.Key - 1) * Singleton<IdleXBuffDataController>.Instance.GetADFactor() * propTime;
 				}
 			}
 		}
