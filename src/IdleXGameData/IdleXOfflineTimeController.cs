@@ -63,9 +63,8 @@ namespace IdleXGameData
 			int boostTime = (int)Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().BoostTime;
 			foreach (KeyValuePair<TypeOfProp, int> usingProp in Singleton<IdleXUserDataController>.Instance.GetUserCommonData().UserPropModel.UsingProps)
 			{
-				long propTime = 0L;
 				// A prop's remaining time is limited by the base's total offline time.
-				propTime = ((usingProp.Value <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime) ? usingProp.Value : Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime);
+				long propTime = ((usingProp.Value <= Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime) ? usingProp.Value : Singleton<IdleXUserDataController>.Instance.GetUserCommonData().GetCurrentBaseData().OfflineTime);
 				if (propTime > boostTime)
 				{
 					// The extra income per prop is (prop type value - 1) times IdleCash. For

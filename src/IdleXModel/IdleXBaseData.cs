@@ -24,8 +24,7 @@ namespace IdleXModel
             get
             {
                 var factor = IdleXGameData.IdleXBuffDataController.Instance.GetIapIdleCashFactor();
-                var idlecash = mIdleCash * factor;
-                return idlecash;
+                return mIdleCash * factor;
             }
             set { mIdleCash = value; }
         }
