@@ -77,7 +77,7 @@ public class ButtonAnimation : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         KillAllTweener();
 
         //离开动画序列
-        mExitTween = mExitTween = DOTween.Sequence()
+        mExitTween = DOTween.Sequence()
                             .Append(ScaleTransform.DOScale(Vector3.Scale(UpScale, mStartScale), UpDuration).SetEase(EaseType))
                                 .Append(ScaleTransform.DOScale(mStartScale, UpDuration).SetEase(EaseType));
 
@@ -97,7 +97,7 @@ public class ButtonAnimation : MonoBehaviour, IPointerDownHandler, IPointerUpHan
         //结束所有动画
         KillAllTweener();
 
-        mUpTween = mUpTween = DOTween.Sequence()
+        mUpTween = DOTween.Sequence()
                         .Append(ScaleTransform.DOScale(Vector3.Scale(UpScale, mStartScale), UpDuration).SetEase(EaseType))
                         .Append(ScaleTransform.DOScale(mStartScale, UpDuration).SetEase(EaseType));
 
