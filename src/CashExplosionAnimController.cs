@@ -75,12 +75,12 @@ public class CashExplosionAnimController
                 // last spawning one.
                 if (generateCount >= Count)
                     break;
-                var tmp = GameObject.Instantiate(objPrefab, IdleXWindowManager.GetWindow(99).transform).transform;
+                var cashTrans = GameObject.Instantiate(objPrefab, IdleXWindowManager.GetWindow(99).transform).transform;
                 // Vector2 assignment sets world z to 0.
-                tmp.position = worldPos;
+                cashTrans.position = worldPos;
                 // The target position is read at spawn; the prefab must carry CashExplosionAnim or
                 // this throws.
-                tmp.GetComponent<CashExplosionAnim>().Explosion(target.position);
+                cashTrans.GetComponent<CashExplosionAnim>().Explosion(target.position);
                 generateCount++;
             }
         }, true));
