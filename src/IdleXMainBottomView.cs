@@ -303,12 +303,12 @@ public class IdleXMainBottomView : MonoBehaviour
         for (int i = 0; i < buttons.Length; i++)
         {
             buttons[i].interactable = true;
-            var tmpTrans = buttons[i].transform.parent.GetComponent<RectTransform>();
-            var tmpBgTrans = m_TabBtnsDict[buttons[i]];
-            m_TweenerList.Add(DOTween.To(() => tmpTrans.sizeDelta,
-                x => tmpTrans.sizeDelta = x, NORMALTABSIZE, 0.15f).SetEase(Ease.OutQuad));
-            m_TweenerList.Add(DOTween.To(() => tmpBgTrans.sizeDelta,
-                x => tmpBgTrans.sizeDelta = x, NORMALTABSIZE, 0.15f).SetEase(Ease.OutQuad));
+            var tabTrans = buttons[i].transform.parent.GetComponent<RectTransform>();
+            var tabBgTrans = m_TabBtnsDict[buttons[i]];
+            m_TweenerList.Add(DOTween.To(() => tabTrans.sizeDelta,
+                x => tabTrans.sizeDelta = x, NORMALTABSIZE, 0.15f).SetEase(Ease.OutQuad));
+            m_TweenerList.Add(DOTween.To(() => tabBgTrans.sizeDelta,
+                x => tabBgTrans.sizeDelta = x, NORMALTABSIZE, 0.15f).SetEase(Ease.OutQuad));
         }
         // Kept separate from the loop so the caller's tab is always interactable again, even if it
         // were missing from the loop.
@@ -343,12 +343,12 @@ public class IdleXMainBottomView : MonoBehaviour
             }
 
             buttons[i].interactable = true;
-            var tmpTrans = buttons[i].transform.parent.GetComponent<RectTransform>();
-            var tmpBgTrans = m_TabBtnsDict[buttons[i]];
-            m_TweenerList.Add(DOTween.To(() => tmpTrans.sizeDelta,
-                x => tmpTrans.sizeDelta = x, SMALLTABSIZE, 0.15f).SetEase(Ease.OutQuad));
-            m_TweenerList.Add(DOTween.To(() => tmpBgTrans.sizeDelta,
-                x => tmpBgTrans.sizeDelta = x, SMALLTABSIZE, 0.15f).SetEase(Ease.OutQuad));
+            var tabTrans = buttons[i].transform.parent.GetComponent<RectTransform>();
+            var tabBgTrans = m_TabBtnsDict[buttons[i]];
+            m_TweenerList.Add(DOTween.To(() => tabTrans.sizeDelta,
+                x => tabTrans.sizeDelta = x, SMALLTABSIZE, 0.15f).SetEase(Ease.OutQuad));
+            m_TweenerList.Add(DOTween.To(() => tabBgTrans.sizeDelta,
+                x => tabBgTrans.sizeDelta = x, SMALLTABSIZE, 0.15f).SetEase(Ease.OutQuad));
         }
 
         // The selected tab is made non-interactable, so tapping it again cannot restart the
