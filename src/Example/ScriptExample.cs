@@ -48,7 +48,6 @@ using UnityEngine.UI;
                 int speedNumber = CalculateTwoNumber(SPEED_NUM, SPEED_MUTIPLE_NUM);
                 Debug.Log(speedNumber);
             });
-            ;
         }
      #endregion
 
