@@ -1,4 +1,5 @@
 using System;
+using GameUtil;
 using UnityEngine;
 
 namespace IdleXView
@@ -20,8 +21,8 @@ namespace IdleXView
         public static void Init()
         {
             SetWindowCanvas(20);
-            SetWindowCanvas(40);
-            SetWindowCanvas(60);
+            SetWindowCanvas(EWindowLayers.kViewLayer);
+            SetWindowCanvas(WrapLayer.PlayForeground);
             SetWindowCanvas(99);
         }
 
@@ -31,8 +32,8 @@ namespace IdleXView
         public static void ClearAllWindow()
         {
             ClearViewInWindow(20);
-            ClearViewInWindow(40);
-            ClearViewInWindow(60);
+            ClearViewInWindow(EWindowLayers.kViewLayer);
+            ClearViewInWindow(WrapLayer.PlayForeground);
             ClearViewInWindow(99);
         }
 
@@ -57,12 +58,12 @@ namespace IdleXView
 
         public static GameObject ShowGameUiView(string viewName)
         {
-            return WindowManager.ShowView(viewName, 40);
+            return WindowManager.ShowView(viewName, EWindowLayers.kViewLayer);
         }
 
         public static GameObject ShowPopupView(string viewName)
         {
-            return WindowManager.ShowView(viewName, 60);
+            return WindowManager.ShowView(viewName, WrapLayer.PlayForeground);
         }
 
         /// <summary>
