@@ -159,20 +159,20 @@ namespace IdleXView
 
         void InitUpgradeButton()
         {
-            EventTriggerListener up1Listener = m_BtnUp1.gameObject.AddComponent<EventTriggerListener>();
+            EventTriggerListener upLVOneListener = m_BtnUp1.gameObject.AddComponent<EventTriggerListener>();
             // Both pointer down and pointer enter select the mode, so dragging across the buttons
             // switches between them.
-            up1Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
-            up1Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
-            EventTriggerListener up10Listener = m_BtnUp10.gameObject.AddComponent<EventTriggerListener>();
-            up10Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
-            up10Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
-            EventTriggerListener up50Listener = m_BtnUp50.gameObject.AddComponent<EventTriggerListener>();
-            up50Listener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
-            up50Listener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
-            EventTriggerListener upMaxListener = m_BtnUpMax.gameObject.AddComponent<EventTriggerListener>();
-            upMaxListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
-            upMaxListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
+            upLVOneListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
+            upLVOneListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV1); };
+            EventTriggerListener upLVTenListener = m_BtnUp10.gameObject.AddComponent<EventTriggerListener>();
+            upLVTenListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
+            upLVTenListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV10); };
+            EventTriggerListener upLVFiftyListener = m_BtnUp50.gameObject.AddComponent<EventTriggerListener>();
+            upLVFiftyListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
+            upLVFiftyListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LV50); };
+            EventTriggerListener upLVMaxListener = m_BtnUpMax.gameObject.AddComponent<EventTriggerListener>();
+            upLVMaxListener.onDown = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
+            upLVMaxListener.onEnter = (go) => { ChangeUpgradeTypeButton(IdleXUpgradeLevelType.LVMAX); };
             this.ChangeUpgradeTypeButton(mIdleXUpgradeLevelType);
         }
 
@@ -233,15 +233,15 @@ namespace IdleXView
 
         void InitUpgradeButtonEvent()
         {
-            EventTriggerListener listener = m_BtnUpgrade.gameObject.AddComponent<EventTriggerListener>();
+            EventTriggerListener upgradeListener = m_BtnUpgrade.gameObject.AddComponent<EventTriggerListener>();
             // Pressing starts the hold-to-repeat coroutine. Each press starts its own coroutine,
             // and it keeps running only while IsLongClick stays true.
-            listener.onDown += delegate(GameObject gameObject)
+            upgradeListener.onDown += delegate(GameObject gameObject)
             {
                 HQSound.PlaySound("IdleXButtonSound");
                 StartCoroutine(DoAutoUpgrade());
             };
-            listener.onUp += delegate(GameObject gameObject)
+            upgradeListener.onUp += delegate(GameObject gameObject)
             {
                 // This releases one more purchase when the button was held long and is still
                 // affordable.
