@@ -481,7 +481,7 @@ namespace IdleXView
                         .PrestigeLevel > 0
                         ? 1
                         : 2; //声望之前有高倍叠加
-                int superCashNum = cashLvPerCount;
+                int superCash = cashLvPerCount;
                 // The label starts at one grant for the next boost and adds one for each boost
                 // level the purchase passes beyond it.
                 if (mNextBoostLevel < mCurrentWorkerLevel + mUpgradeLevelNum)
@@ -491,12 +491,12 @@ namespace IdleXView
                         if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData()
                             .WorkerDataList[mCurrentWorkerLayer - 1][i].BoostCash)
                         {
-                            superCashNum += cashLvPerCount;
+                            superCash += cashLvPerCount;
                         }
                     }
                 }
 
-                m_TxtSuperCash.text = "+" + superCashNum;
+                m_TxtSuperCash.text = "+" + superCash;
             }
         }
 
@@ -508,7 +508,7 @@ namespace IdleXView
                     .PrestigeLevel > 0
                     ? 1
                     : 2;
-            int superCashNum = 0;
+            int superCash = 0;
             // The grant covers boost levels from mNextBoostLevel up to the target level, which
             // means rows mNextBoostLevel-1 through target-1.
             if (mNextBoostLevel <= mCurrentWorkerLevel + mUpgradeLevelNum)
@@ -518,11 +518,11 @@ namespace IdleXView
                     if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData().WorkerDataList[
                         mCurrentWorkerLayer - 1][i].BoostCash)
                     {
-                        superCashNum += cashLvPerCount;
+                        superCash += cashLvPerCount;
                     }
                 }
 
-                Singleton<IdleXUserDataController>.Instance.ChangeSuperCash(true, superCashNum);
+                Singleton<IdleXUserDataController>.Instance.ChangeSuperCash(true, superCash);
                 Transform parent = IdleXWindowManager.GetView("MainView/IdleXMainView").transform;
                 CashExplosionAnimController.ExplosionSuperCash(parent
                                                                    .GetComponentInChildren<IdleXMainSuperCashView>()
