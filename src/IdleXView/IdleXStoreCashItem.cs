@@ -62,10 +62,10 @@ namespace IdleXView
             // while it is open are not checked again here.
             if (IdleXUserDataController.Instance.GetUserCommonData().SuperCash >= mCashItemInfo.diamonds_cost) 
             {
-                var giftInfo = IdleXWindowManager.ShowPopupView("StoreView/IdleXConfirmPurchaseView").GetComponent<IdleXConfirmPurchaseView>();
-                giftInfo.Init(string.Format("{0} Cash", NumberUnit.MinifyFormat(mRewardCount)), mCashItemInfo.diamonds_cost, m_ItemIconImg.sprite);
+                var confirmPurchaseView = IdleXWindowManager.ShowPopupView("StoreView/IdleXConfirmPurchaseView").GetComponent<IdleXConfirmPurchaseView>();
+                confirmPurchaseView.Init(string.Format("{0} Cash", NumberUnit.MinifyFormat(mRewardCount)), mCashItemInfo.diamonds_cost, m_ItemIconImg.sprite);
                 // Diamonds and cash change only when the confirm popup reports success.
-                giftInfo.OnPurchaseSuccess = OnPurchaseSuccess;
+                confirmPurchaseView.OnPurchaseSuccess = OnPurchaseSuccess;
             }
             else 
             {

@@ -64,12 +64,12 @@ namespace IdleXView
 			// prompt instead.
 			if (IdleXUserDataController.Instance.GetUserCommonData().SuperCash >= mIncomeItemInfo.diamonds_cost) 
             {
-                var giftInfo = IdleXWindowManager.ShowPopupView("StoreView/IdleXConfirmPurchaseView").GetComponent<IdleXConfirmPurchaseView>();
+                var confirmPurchaseView = IdleXWindowManager.ShowPopupView("StoreView/IdleXConfirmPurchaseView").GetComponent<IdleXConfirmPurchaseView>();
                 
-                giftInfo.Init(string.Format("{0}x income for {1} in all markets",(int)mCurPropType,NumberUnit.TimeFormat(mIncomeItemInfo.active_time_seconds))
+                confirmPurchaseView.Init(string.Format("{0}x income for {1} in all markets",(int)mCurPropType,NumberUnit.TimeFormat(mIncomeItemInfo.active_time_seconds))
                               ,mIncomeItemInfo.diamonds_cost, m_ItemIconImg.sprite);
 
-                giftInfo.OnPurchaseSuccess = OnPurchaseSuccess;
+                confirmPurchaseView.OnPurchaseSuccess = OnPurchaseSuccess;
             }
             else 
             {
