@@ -77,8 +77,8 @@ namespace IdleXView
                 HQSound.PlaySound("IdleXButtonSound");
                 EventLogger.Instance.LogEvent("main_scene", "click", "manager_S");
 
-                var managerViewObj = IdleXWindowManager.ShowGamePopupView("ManagerView/IdleXManagerView");
-                var view = managerViewObj.GetComponent<IdleXManagerView>();
+                var managerView = IdleXWindowManager.ShowGamePopupView("ManagerView/IdleXManagerView");
+                var view = managerView.GetComponent<IdleXManagerView>();
                 view.HireManagerType = IdleXModel.ManagerType.Customer;
                 view.InitView();
             });
