@@ -412,9 +412,9 @@ namespace IdleXView
 
                 // Each boost level pays 5 once the current base has a prestige level above 0, and
                 // 15 otherwise.
-                var superCashPerLevel = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().
+                var superCashForPerLevel = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().
                     BaseDataList[Singleton<IdleXUserDataController>.Instance.GetUserCommonData().CurrentIndex].PrestigeLevel > 0 ? 5 : 15;
-                var superAdd = superCashPerLevel;
+                var superAdd = superCashForPerLevel;
                 // The preview always shows at least one boost's reward. It adds one more for each
                 // further BoostCash row the selected upgrade would pass.
                 if (mNextBoostLevel < mCurrentElevatorLevel + mUpgradeLevelNum)
@@ -423,7 +423,7 @@ namespace IdleXView
                     {
                         if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData().ElevatorDataList[i].BoostCash)
                         {
-                            superAdd += superCashPerLevel;
+                            superAdd += superCashForPerLevel;
                         }
                     }
                 }
@@ -434,7 +434,7 @@ namespace IdleXView
 
         private void AddSuperCash()
         {
-            var superCashPerLevel = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().
+            var superCashForPerLevel = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().
                 BaseDataList[Singleton<IdleXUserDataController>.Instance.GetUserCommonData().CurrentIndex].PrestigeLevel > 0 ? 5 : 15;
             var superAdd = 0;
             // Super cash is only granted when the target level reaches the next boost level. The
@@ -445,7 +445,7 @@ namespace IdleXView
                 {
                     if (MonoSingleton<IdleXGameDataController>.Instance.GetGameData().ElevatorDataList[i].BoostCash)
                     {
-                        superAdd += superCashPerLevel;
+                        superAdd += superCashForPerLevel;
                     }
                 }
                 Singleton<IdleXUserDataController>.Instance.ChangeSuperCash(true, superAdd);
