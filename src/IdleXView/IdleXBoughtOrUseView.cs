@@ -45,9 +45,9 @@ namespace IdleXView
             m_ClaimBtn.onClick.AddListener(Claim);
         }
 
-        public void SetDescriptionText(string str)
+        public void SetDescriptionText(string description)
         {
-            m_DescriptionText.text = str;
+            m_DescriptionText.text = description;
         }
 
         public void SetImage(Sprite icon)
@@ -58,9 +58,9 @@ namespace IdleXView
             m_IconImg.SetNativeSize();
         }
 
-        public void SetTitle(string str)
+        public void SetTitle(string title)
         {
-            m_TitleText.text = str;
+            m_TitleText.text = title;
         }
 
         public void SetParticle(TypeOfParticle type)

@@ -28,9 +28,9 @@ namespace IdleXView
         public Action OnPurchaseSuccess;
         
         private double mNeedDiamondNum;
-        public void Init(string str, int price, Sprite icon)
+        public void Init(string description, int price, Sprite icon)
         {
-            m_DescriptionText.text = str;
+            m_DescriptionText.text = description;
             mNeedDiamondNum = price;
             m_PriceText.text = NumberUnit.MinifyFormat(price);
             m_IconImg.sprite = icon;

@@ -35,9 +35,9 @@ namespace IdleXView
         /// <summary>
         /// Call Init only once per instance, because each call adds the button listeners again.
         /// </summary>
-        public void Init(TypeOfProp type, string str, Sprite icon)
+        public void Init(TypeOfProp type, string description, Sprite icon)
         {
-            m_DescriptionText.text = str;
+            m_DescriptionText.text = description;
             m_PropTxtImg.sprite = MonoSingleton<IdleXPropsSystemController>.Instance.GetGamePropIcon(type);
             m_IconImg.sprite = icon;
             AddBtnsListener();

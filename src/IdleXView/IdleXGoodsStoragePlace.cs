@@ -25,9 +25,9 @@ namespace IdleXView
             return DeterminePickUpAmount(remainCarryCapacity, CurrentAmount);
         }
 
-        private void ChangeText(string str)
+        private void ChangeText(string text)
         {
-            m_AmountDisplayText.text = str;
+            m_AmountDisplayText.text = text;
             // Forces an immediate layout pass so the counter's parent resizes to the new text in
             // the same frame.
             LayoutRebuilder.ForceRebuildLayoutImmediate(m_AmountDisplayText.transform.parent as RectTransform);
