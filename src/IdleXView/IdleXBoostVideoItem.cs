@@ -19,9 +19,9 @@ namespace IdleXView
 
         public void Init()
         {
-            var data = IdleXUserDataController.Instance.GetUserCommonData();
+            var commonData = IdleXUserDataController.Instance.GetUserCommonData();
             m_BoostNumText.text = IdleXBuffDataController.Instance.GetADFactor() + "x Video";
-            m_RemainTimeText.text = NumberUnit.TimeFormat((int)data.BaseDataList[data.CurrentIndex].BoostTime);
+            m_RemainTimeText.text = NumberUnit.TimeFormat((int)commonData.BaseDataList[commonData.CurrentIndex].BoostTime);
         }
     }
 }

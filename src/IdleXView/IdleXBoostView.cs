@@ -117,7 +117,7 @@ namespace IdleXView
                     return;
                 }
                 Singleton<IdleXXiBehaviorTrackHelper>.Instance.TrackBaseEvent("play_adboost");
-                var datas = MonoSingleton<IdleXGameDataController>.Instance.GetIdleXIdentifierDataList(mIdleXBaseData.AreaIndex);
+                var areaIdentifierData = MonoSingleton<IdleXGameDataController>.Instance.GetIdleXIdentifierDataList(mIdleXBaseData.AreaIndex);
                 var allBaseData = Singleton<IdleXUserDataController>.Instance.GetUserCommonData().BaseDataList;
                 List<IdleXBaseData> areaBaseData = new List<IdleXBaseData>();
                 foreach (var item in allBaseData)
@@ -128,7 +128,7 @@ namespace IdleXView
                     }
                 }
 
-                if (datas.Count <= areaBaseData.Count)
+                if (areaIdentifierData.Count <= areaBaseData.Count)
                 {
                     for (int i = 0; i < areaBaseData.Count; i++)
                     {
