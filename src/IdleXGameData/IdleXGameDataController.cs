@@ -57,7 +57,7 @@ namespace IdleXGameData
                 // so those pauses earn no offline income. Saving still happens in every pause.
                 if (!IdleXAdsShowController.Instance.IsVideoShow && !IdleXPurchaseManager.Instance.IsPurchasing)
                 {
-                    EventLogger.Instance.LogEvent("play_game", "action", "exit", (string)null);
+                    EventLogger.Instance.LogEvent("play_game", "action", "exit", null);
                     IdleXUserDataController.Instance.Offline();
                     IdleXXiBehaviorTrackHelper.Instance.Offline();
                 }

@@ -188,7 +188,7 @@ namespace IdleXView
                 m_ImageProgress.color = GameUtil.ColorUtil.HexToColor("#FECB3B");
                 // While the effect runs, the bar drains from full to empty. For example, 30
                 // seconds left of 60 gives 0.5.
-                m_ImageProgress.fillAmount = (float)seconds / (float)mCurrentManagerData.SkillActiveTime;
+                m_ImageProgress.fillAmount = (float)seconds / mCurrentManagerData.SkillActiveTime;
             }
             else
             {
@@ -196,7 +196,7 @@ namespace IdleXView
                 // While recharging, seconds is negative, so the bar fills as recharge ends. For
                 // example, with a cooldown of 100 and -75, it shows |100-75|/100 = 0.25. A zero
                 // cooldown would divide by zero.
-                m_ImageProgress.fillAmount = (float)Math.Abs(mCurrentManagerData.SkillCooldown + seconds) / (float)mCurrentManagerData.SkillCooldown;
+                m_ImageProgress.fillAmount = (float)Math.Abs(mCurrentManagerData.SkillCooldown + seconds) / mCurrentManagerData.SkillCooldown;
             }
         }
 

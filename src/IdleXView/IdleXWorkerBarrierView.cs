@@ -256,7 +256,7 @@ namespace IdleXView
         /// </summary>
         private int GetCurUnlockDiamondNum(int time)
         {
-            return (int)Mathf.Floor(Mathf.Max(0, (0.09f * Mathf.Pow((float)time, 0.79f))));
+            return (int)Mathf.Floor(Mathf.Max(0, (0.09f * Mathf.Pow(time, 0.79f))));
         }
         
         public void ShowUnlocked()
