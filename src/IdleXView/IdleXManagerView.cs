@@ -211,7 +211,7 @@ namespace IdleXView
             ShowTab();
         }
 
-        private void OnDeleteManager(int index)
+        private void OnDeleteManager(int removedManagerId)
         {
             ShowTab();
         }
