@@ -49,10 +49,9 @@ namespace IdleXController
 			// the player has music on.
 			GiftVideoAdsHelper.Instance.SetVideoDidFinishHandler(delegate(GiftVideoAdType platform, string id, bool reward)
 			{
-				Action<bool, bool> action = mCallback;
-				if (action != null)
+				if (mCallback != null)
 				{
-					action(reward, true);
+					mCallback(reward, true);
 				}
 				IsVideoShow = false;
 				if (Singleton<IdleXUserDataController>.Instance.GetUserCommonData().IsMusicOn)
@@ -84,10 +83,9 @@ namespace IdleXController
 				IdleXMessageBoxManager.CloseLoadingView();
 				IdleXMessageBoxManager.ShowLabelTips("No video available.", m_TransParent, 1f);
 				mLoadingCoroutine = null;
-				Action<bool, bool> action = mCallback;
-				if (action != null)
+				if (mCallback != null)
 				{
-					action(false, false);
+					mCallback(false, false);
 				}
 				IsVideoShow = false;
 			}));
